@@ -30,7 +30,7 @@ namespace DormeRen
                 pb.BackColor = Color.White;
                 // Image.FromFile throws if the file is missing under the startup folder, and the
                 // constructor then fails.
-                pb.Image = Image.FromFile(System.Windows.Forms.Application.StartupPath+ @"\Image\load.gif");
+                pb.Image = Image.FromFile(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Image", "load.gif"));
                 pb.Name = "loadingPb";
                 pb.Size = new System.Drawing.Size(48, 48);
                 pb.SizeMode = PictureBoxSizeMode.AutoSize;
