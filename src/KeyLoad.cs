@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DormeRen.Properties;
@@ -8,14 +9,22 @@ namespace DormeRen
 {
     /// <summary>
     /// The main window: the layouts in a list, the chosen layout's key slots in a grid, and the
-    /// buttons that save them and switch the language.
+    /// buttons that save them, download them to the keypad and switch the language.
     /// </summary>
     public class KeyLoad : Form
     {
+        /// <summary>
+        /// The keypad's USB product and vendor ids. Placeholders: the first commit does not hold
+        /// the real ones.
+        /// </summary>
+        private const int PID = 0x0001;
+        private const int VID = 0x0001;
+
         internal ListBox listSoftNames = new ListBox();
         internal DataGridView gridKeys = new DataGridView();
         private FlowLayoutPanel panelButtons = new FlowLayoutPanel();
         private Button btnSave = new Button();
+        private Button btnDownload = new Button();
         internal Button btnLanguage = new Button();
 
         /// <summary>
@@ -44,11 +53,14 @@ namespace DormeRen
             }
             this.btnSave.AutoSize = true;
             this.btnSave.Click += new EventHandler(this.btnSave_Click);
+            this.btnDownload.AutoSize = true;
+            this.btnDownload.Click += new EventHandler(this.btnDownload_Click);
             this.btnLanguage.AutoSize = true;
             this.btnLanguage.Click += new EventHandler(this.btnLanguage_Click);
             this.panelButtons.Dock = DockStyle.Bottom;
             this.panelButtons.AutoSize = true;
             this.panelButtons.Controls.Add(this.btnSave);
+            this.panelButtons.Controls.Add(this.btnDownload);
             this.panelButtons.Controls.Add(this.btnLanguage);
             this.Controls.Add(this.gridKeys);
             this.Controls.Add(this.listSoftNames);
@@ -78,6 +90,7 @@ namespace DormeRen
         {
             this.Text = Settings.Default.Language ? Settings.Default.EnglishText : Settings.Default.CNText;
             this.btnSave.Text = T("Save", "保存");
+            this.btnDownload.Text = T("Download", "下载");
             this.btnLanguage.Text = T("中文", "English");
             this.gridKeys.Columns["ShortCut"].HeaderText = T("Shortcut", "快捷键");
             this.gridKeys.Columns["KeyName"].HeaderText = T("Key name", "键名");
@@ -205,6 +218,59 @@ namespace DormeRen
             OperatingFiles.WriteText2(RDingUSB.listSoft[this.shownIndex], this.shownIndex, Folder + @"\信息");
         }
 
+        /// <summary>
+        /// Reads the grid back, builds the keypad's memory image from every layout and writes it
+        /// to the keypad.
+        /// </summary>
+        public void Download()
+        {
+            ReadGrid();
+            StorageProtocol protocol = new StorageProtocol();
+            protocol.InitialPart1(RDingUSB.listSoft);
+            List<DataModel> parts = protocol.part1.Concat(protocol.part2).Concat(protocol.part3).Concat(protocol.part4).Concat(protocol.part5).ToList();
+            byte[] image = new byte[parts.Max(data => data.Address + data.byData.Count)];
+            foreach (DataModel data in parts)
+            {
+                data.byData.CopyTo(image, data.Address);
+            }
+            WriteToKeypad(image);
+        }
+
+        /// <summary>
+        /// Writes the image in output reports: the report id 0, the start address big-endian in
+        /// two bytes, the number of data bytes, then the data.
+        /// </summary>
+        private static void WriteToKeypad(byte[] image)
+        {
+            IntPtr device = RDingUSB.OpenUSBDevice(PID, VID);
+            if (device == IntPtr.Zero)
+            {
+                throw new Exception(T("The keypad is not connected.", "键盘未连接。"));
+            }
+            try
+            {
+                byte[] report = new byte[RDingUSB.GetOutputLength(device)];
+                for (int address = 0; address < image.Length; address += report.Length - 4)
+                {
+                    int count = Math.Min(report.Length - 4, image.Length - address);
+                    Array.Clear(report, 0, report.Length);
+                    report[1] = (byte)(address >> 8);
+                    report[2] = (byte)(address & 0xff);
+                    report[3] = (byte)count;
+                    Array.Copy(image, address, report, 4, count);
+                    ulong written = 0;
+                    if (!RDingUSB.WriteUSB(device, report, (uint)report.Length, ref written))
+                    {
+                        throw new Exception(T("Writing to the keypad failed.", "写入键盘失败。"));
+                    }
+                }
+            }
+            finally
+            {
+                RDingUSB.CloseUSBDevice(device);
+            }
+        }
+
         private void KeyLoad_Load(object sender, EventArgs e)
         {
             try
@@ -252,6 +318,31 @@ namespace DormeRen
             {
                 MessageBox.Show(ex.Message, this.Text);
             }
+        }
+
+        private void btnDownload_Click(object sender, EventArgs e)
+        {
+            // The window stays covered while the download works, whatever its outcome.
+            MyOpaqueLayer cover = new MyOpaqueLayer();
+            cover.Dock = DockStyle.Fill;
+            this.Controls.Add(cover);
+            cover.BringToFront();
+            cover.Refresh();
+            string message = T("The download is complete.", "下载完成。");
+            try
+            {
+                Download();
+            }
+            catch (Exception ex)
+            {
+                message = ex.Message;
+            }
+            finally
+            {
+                this.Controls.Remove(cover);
+                cover.Dispose();
+            }
+            MessageBox.Show(message, this.Text);
         }
 
         private void btnLanguage_Click(object sender, EventArgs e)

@@ -487,7 +487,7 @@ namespace DormeRen
                         }
                         catch
                         {
-                            if (global::DormeRen.Properties.Settings.Default.Language)
+                            if (!global::DormeRen.Properties.Settings.Default.Language)
                             {
                                 throw new Exception("这个页\"" + temp.SoftName + "\"给SOFT KEY定义的键\"" + model8.KeyName + "\"出错！");
                             }

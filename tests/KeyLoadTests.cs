@@ -118,6 +118,60 @@ namespace DormeRen.Tests
             Assert.Equal(before, File.ReadAllBytes(KeyFile("Pad")));
         }
 
+        private string UseFlash(string path)
+        {
+            Environment.SetEnvironmentVariable("RDINGUSB_FLASH", path);
+            return path;
+        }
+
+        [Fact]
+        public void DownloadWritesTheImageOfAllLayoutsToTheKeypad()
+        {
+            AddLayout("Pad", "ctrl+c,Copy,1,2,1,0,0", ",,0,0,0,0,0", "f5,Run,1,1,1,0,0");
+            AddLayout("Two", Enumerable.Range(0, 16).Select(i => "ctrl+" + (char)('a' + i) + ",K" + i + ",1,2,1,0,0").ToArray());
+            string flash = UseFlash(Path.Combine(folder, "flash.bin"));
+            using (KeyLoad form = Open())
+            {
+                form.Download();
+            }
+            StorageProtocol protocol = new StorageProtocol();
+            protocol.InitialPart1(RDingUSB.listSoft);
+            DataModel[] parts = protocol.part1.Concat(protocol.part2).Concat(protocol.part3).Concat(protocol.part4).Concat(protocol.part5).ToArray();
+            byte[] written = File.ReadAllBytes(flash);
+            Assert.Equal(parts.Max(d => d.Address + d.byData.Count), written.Length);
+            foreach (DataModel data in parts)
+            {
+                Assert.Equal(data.byData, written.Skip(data.Address).Take(data.byData.Count));
+            }
+        }
+
+        [Fact]
+        public void DownloadSaysWhenTheKeypadIsNotConnected()
+        {
+            AddLayout("Pad", "ctrl+c,Copy,1,2,1,0,0");
+            UseFlash(Path.Combine(folder, "missing", "flash.bin"));
+            using (KeyLoad form = Open())
+            {
+                Exception error = Assert.ThrowsAny<Exception>(() => form.Download());
+                Assert.Equal(Settings.Default.Language ? "The keypad is not connected." : "键盘未连接。", error.Message);
+            }
+        }
+
+        [Fact]
+        public void NameTooLongForItsLcdGivesThePageErrorInTheCurrentLanguage()
+        {
+            AddLayout("Pad", "ctrl+c,SixteenCharsName,1,0,1,0,0");
+            string flash = UseFlash(Path.Combine(folder, "flash.bin"));
+            using (KeyLoad form = Open())
+            {
+                Settings.Default.Language = true;
+                Assert.StartsWith("This page-\"Pad\"", Assert.ThrowsAny<Exception>(() => form.Download()).Message);
+                Settings.Default.Language = false;
+                Assert.StartsWith("这个页\"Pad\"", Assert.ThrowsAny<Exception>(() => form.Download()).Message);
+            }
+            Assert.False(File.Exists(flash));
+        }
+
         [Fact]
         public void LanguageButtonSwitchesAndSavesTheLanguage()
         {

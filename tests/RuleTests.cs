@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DormeRen;
 using Xunit;
@@ -105,6 +106,92 @@ namespace DormeRen.Tests
         {
             Assert.DoesNotContain('1', panel.GetCodeYes6x6("凅") + panel.GetCodeYes6x6("凎") + panel.GetCodeYes12x16("凅") + panel.GetCodeYes16x16("凎"));
             Assert.Equal(panel.GetCode12x16("A"), panel.GetCodeYes12x16("A"));
+        }
+    }
+
+    public class StorageProtocolTests
+    {
+        private static KeyModel Key(string shortCut, string name)
+        {
+            KeyModel key = new KeyModel();
+            key.ShortCut = shortCut;
+            key.KeyName = name;
+            ParseToUSBCode.SetKeyByte(key);
+            return key;
+        }
+
+        private static int Pointer(DataModel data)
+        {
+            return (data.byData[0] << 8) | data.byData[1];
+        }
+
+        /// <summary>
+        /// Two layouts in whole pages as KeyLoad lays them out: one page with an empty slot, and
+        /// two pages with a key on the second.
+        /// </summary>
+        private static StorageProtocol Build(out List<SofWaretModel> softs)
+        {
+            SofWaretModel pad = new SofWaretModel { SoftName = "Pad", Page = 1, Keys = new KeyModel[15] };
+            pad.Keys[0] = Key("ctrl+c", "Copy");
+            pad.Keys[2] = Key("ctrl+v", "Paste");
+            SofWaretModel two = new SofWaretModel { SoftName = "Two", Page = 2, Keys = new KeyModel[30] };
+            two.Keys[1] = Key("a", "A");
+            two.Keys[16] = Key("ctrl+z", "Undo");
+            softs = new List<SofWaretModel> { pad, two };
+            StorageProtocol protocol = new StorageProtocol();
+            protocol.InitialPart1(softs);
+            return protocol;
+        }
+
+        [Fact]
+        public void PageEntriesPointAtTheirPagesAndPageNames()
+        {
+            List<SofWaretModel> softs;
+            StorageProtocol protocol = Build(out softs);
+            int first = softs.Count * 2 + 5;
+            Assert.Equal(3, protocol.part1[0].byData[1]);
+            for (int page = 0; page < 3; page++)
+            {
+                // A full page takes 2 header entries and 10 entries a key in part 2.
+                DataModel header = protocol.part2[152 * page];
+                Assert.Equal(header.Address, Pointer(protocol.part1[first + page]));
+                Assert.Equal(protocol.part5[page].Address, Pointer(header));
+            }
+            // Each layout's slot in part 1 points at its first page entry.
+            Assert.Equal(protocol.part1[first].Address, Pointer(protocol.part1[softs.Count + 5]));
+            Assert.Equal(protocol.part1[first + 1].Address, Pointer(protocol.part1[softs.Count + 6]));
+            Assert.Equal(new MatrixExtract().getMatrixName("Two", 1), protocol.part5[2].byData);
+        }
+
+        [Fact]
+        public void KeyRecordsPointAtTheirBitmaps()
+        {
+            List<SofWaretModel> softs;
+            StorageProtocol protocol = Build(out softs);
+            int bitmap = 0;
+            int firstPage = 0;
+            foreach (SofWaretModel soft in softs)
+            {
+                for (int i = 0; i < soft.Keys.Length; i++)
+                {
+                    int page = firstPage + i / 15;
+                    int slot = 152 * page + 2 + 2 * (i % 15);
+                    int record = 152 * page + 32 + 8 * (i % 15);
+                    Assert.Equal(protocol.part2[record].Address, Pointer(protocol.part2[slot]));
+                    if (soft.Keys[i] == null)
+                    {
+                        Assert.Equal(0, protocol.part2[slot + 1].byData[0]);
+                        continue;
+                    }
+                    Assert.Equal(13 + soft.Keys[i].ByteValue.Count, protocol.part2[slot + 1].byData[0]);
+                    Assert.Equal(protocol.part3[bitmap].Address, Pointer(protocol.part2[record + 6]));
+                    Assert.Equal(protocol.part4[bitmap].Address, Pointer(protocol.part2[record + 7]));
+                    Assert.Equal(new MatrixExtract().getMatrix(soft.Keys[i].ShortCut, i), protocol.part4[bitmap].byData);
+                    bitmap++;
+                }
+                firstPage += soft.Page;
+            }
+            Assert.Equal(4, bitmap);
         }
     }
 }
