@@ -106,7 +106,7 @@ namespace DormeRen
         /// Reads every layout of the data folder into RDingUSB.listSoft, lists them and shows the
         /// first.
         /// </summary>
-        public void LoadLayouts()
+        private void LoadLayouts()
         {
             RDingUSB.listSoft.Clear();
             this.shownIndex = -1;
@@ -164,7 +164,7 @@ namespace DormeRen
         /// slot; a row that does not convert throws a message that names it, and the layout stays
         /// as it was.
         /// </summary>
-        public void ReadGrid()
+        private void ReadGrid()
         {
             List<KeyModel> keys = new List<KeyModel>();
             foreach (DataGridViewRow row in this.gridKeys.Rows)
