@@ -109,9 +109,6 @@ namespace DormeRen
         private void LoadLayouts()
         {
             RDingUSB.listSoft.Clear();
-            this.shownIndex = -1;
-            this.listSoftNames.Items.Clear();
-            this.gridKeys.Rows.Clear();
             List<string> names = OperatingFiles.GetDirFiles(Folder + @"\信息") ?? new List<string>();
             foreach (string name in names)
             {
