@@ -99,7 +99,7 @@ namespace DormeRen
 				{
 					// Another modifier follows, so recurse with the summed flags. Only the deepest
 					// call writes the byte pair.
-					ParseToUSBCode.forSetByt(bys, strs, index + 2, byteList, ref iindex, key);
+					ParseToUSBCode.forSetByt(bys, strs, index + 1, byteList, ref iindex, key);
 					return;
 				}
 				byteList.Add(Convert.ToByte(bys));
@@ -588,67 +588,67 @@ namespace DormeRen
 					case 0:
 						return 40;
 					case 1:
-						return 41;
+						return 40;
 					case 2:
-						return 42;
+						return 41;
 					case 3:
-						return 43;
+						return 42;
 					case 4:
-						return 44;
+						return 43;
 					case 5:
-						return 57;
+						return 44;
 					case 6:
-						return 58;
+						return 57;
 					case 7:
-						return 59;
+						return 58;
 					case 8:
-						return 60;
+						return 59;
 					case 9:
-						return 61;
+						return 60;
 					case 10:
-						return 62;
+						return 61;
 					case 11:
-						return 63;
+						return 62;
 					case 12:
-						return 64;
+						return 63;
 					case 13:
-						return 65;
+						return 64;
 					case 14:
-						return 66;
+						return 65;
 					case 15:
-						return 67;
+						return 66;
 					case 16:
-						return 68;
+						return 67;
 					case 17:
-						return 69;
+						return 68;
 					case 18:
-						return 70;
+						return 69;
 					case 19:
-						return 71;
+						return 70;
 					case 20:
-						return 72;
+						return 71;
 					case 21:
-						return 73;
+						return 72;
 					case 22:
-						return 74;
+						return 73;
 					case 23:
-						return 75;
+						return 74;
 					case 24:
-						return 76;
+						return 75;
 					case 25:
-						return 77;
+						return 76;
 					case 26:
-						return 78;
+						return 77;
 					case 27:
-						return 83;
+						return 78;
 					case 28:
-						return 81;
-					case 29:
-						return 82;
-					case 30:
-						return 80;
-					case 31:
 						return 79;
+					case 29:
+						return 80;
+					case 30:
+						return 81;
+					case 31:
+						return 82;
 					case 32:
 						// "printscreen2" has its own code, 156, separate from "printscreen".
 						return 156;
@@ -688,63 +688,63 @@ namespace DormeRen
 					{
 						{
 							"numpad0",
-							0
-						},
-						{
-							"numpad1",
-							1
-						},
-						{
-							"numpad2",
-							2
-						},
-						{
-							"numpad3",
-							3
-						},
-						{
-							"numpad4",
-							4
-						},
-						{
-							"numpad5",
 							5
 						},
 						{
-							"numpad6",
+							"numpad1",
 							6
 						},
 						{
-							"numpad7",
+							"numpad2",
 							7
 						},
 						{
-							"numpad8",
+							"numpad3",
 							8
 						},
 						{
-							"numpad9",
+							"numpad4",
 							9
 						},
 						{
-							"numpaddecimal",
+							"numpad5",
 							10
 						},
 						{
-							"numpaddivide",
+							"numpad6",
 							11
 						},
 						{
-							"numpadmultiply",
+							"numpad7",
 							12
 						},
 						{
-							"numpadsubtract",
+							"numpad8",
 							13
 						},
 						{
-							"numpadadd",
+							"numpad9",
 							14
+						},
+						{
+							"numpaddecimal",
+							4
+						},
+						{
+							"numpaddivide",
+							0
+						},
+						{
+							"numpadmultiply",
+							1
+						},
+						{
+							"numpadsubtract",
+							2
+						},
+						{
+							"numpadadd",
+							3
 						}
 					};
 				}

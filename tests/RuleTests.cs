@@ -51,6 +51,33 @@ namespace DormeRen.Tests
         }
 
         [Fact]
+        public void NamedKeysGiveTheirOwnCodes()
+        {
+            string[] names = { "enter", "esc", "backspace", "tab", "space", "capslock", "f1", "f12", "printscreen", "pagedown", "right", "left", "down", "up" };
+            byte[] codes = { 40, 41, 42, 43, 44, 57, 58, 69, 70, 78, 79, 80, 81, 82 };
+            Assert.Equal(codes, names.Select(name => Bytes(name, 0).Single()));
+            Assert.Equal(new byte[] { 1, 62 }, Bytes("ctrl+f5", 1));
+        }
+
+        [Fact]
+        public void NumpadNamesGiveKeypadCodes()
+        {
+            string[] names = { "numpad0", "numpad1", "numpad9", "numpaddecimal", "numpaddivide", "numpadmultiply", "numpadsubtract", "numpadadd" };
+            byte[] codes = { 98, 89, 97, 99, 84, 85, 86, 87 };
+            Assert.Equal(codes, names.Select(ParseToUSBCode.getCodeForNumpad));
+        }
+
+        [Fact]
+        public void ModifiersBeforeAKeyMakeOnePair()
+        {
+            List<byte> bytes = new List<byte>();
+            int used = 0;
+            ParseToUSBCode.forSetByt(1, new[] { "ctrl", "shift", "a" }, 0, bytes, ref used, new KeyModel());
+            Assert.Equal(new byte[] { 3, 4 }, bytes);
+            Assert.Equal(2, used);
+        }
+
+        [Fact]
         public void UnknownKeyNameThrows()
         {
             Assert.Throws<FormatException>(() => Bytes("ctrl+foo", 1));
