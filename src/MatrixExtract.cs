@@ -47,8 +47,8 @@ namespace DormeRen
 
             //输入数据长度
             int length = str.Length / 16;//单个屏幕数据块数
-            // Used as the number of characters converted in the last block. When the length is a
-            // multiple of 16 this is 0, so the last block keeps the full 8 pairs instead.
+            // The number of characters in the last block. When the length is a multiple of 16 this
+            // is 0, so the last block keeps the full 8 pairs.
             int harfNum = str.Length % 16;//零散数据长度
             int resultNum = (harfNum % 16) == 0 ? length : length + 1;//拆分合成单屏数据块数
 
@@ -60,17 +60,17 @@ namespace DormeRen
             while (resultSum < resultNum)
             {
                 int mosaicingNum = 8;//数据块内循环次数
-                // Only the final block is shortened to the leftover count; earlier blocks always
-                // run 8 pairs.
-                if (resultSum == (resultNum - 1)) mosaicingNum = harfNum;
+                // Only the final block is shortened to its leftover characters, at most 8 pairs;
+                // earlier blocks always run 8 pairs.
+                if (resultSum == (resultNum - 1) && harfNum != 0) mosaicingNum = Math.Min(harfNum, 8);
 
                 for (int i = 0; i < mosaicingNum; i++)
                 {
                     string str1 = "";
-                    // The partner character is taken 8 places ahead; if that runs past the end, an
-                    // empty string is looked up in its place.
-                    if ((8 + i) < str.Length) str1 = str[8 + i].ToString();//如果该数据进行单枚转换 将下一字段添加到左边
-                    sb.Append(new LedPanel().GetCode6x6(str[i].ToString()) + new LedPanel().GetCode6x6(str1));//数据转化
+                    // The partner character is taken 8 places ahead in the same block; if that runs
+                    // past the end, an empty string is looked up in its place.
+                    if ((16 * resultSum + 8 + i) < str.Length) str1 = str[16 * resultSum + 8 + i].ToString();//如果该数据进行单枚转换 将下一字段添加到左边
+                    sb.Append(new LedPanel().GetCode6x6(str[16 * resultSum + i].ToString()) + new LedPanel().GetCode6x6(str1));//数据转化
 
                     string strs = sb.ToString();
 
@@ -105,17 +105,17 @@ namespace DormeRen
             int resultSum = 0;//数据块循环次数
             while (resultSum < resultNum)
             {
-                // This variant splits by 6 and converts 3 pairs per block, but it still reads the
-                // partner 8 places ahead and splits rows at offsets 0 and 48, the same as the
-                // 16-character version.
+                // This variant splits by 6 and converts 3 pairs per block, reading the partner 3
+                // places ahead, and splits rows at offsets 0 and 48, the same as the 16-character
+                // version.
                 int mosaicingNum = 3;//数据块内循环次数
-                if (resultSum == (resultNum - 1)) mosaicingNum = harfNum;
+                if (resultSum == (resultNum - 1) && harfNum != 0) mosaicingNum = Math.Min(harfNum, 3);
 
                 for (int i = 0; i < mosaicingNum; i++)
                 {
                     string str1 = "";
-                    if ((8 + i) < str.Length) str1 = str[8 + i].ToString();//如果该数据进行单枚转换 将下一字段添加到左边
-                    sb.Append(new LedPanel().GetCode6x6(str[i].ToString()) + new LedPanel().GetCode6x6(str1));//数据转化
+                    if ((6 * resultSum + 3 + i) < str.Length) str1 = str[6 * resultSum + 3 + i].ToString();//如果该数据进行单枚转换 将下一字段添加到左边
+                    sb.Append(new LedPanel().GetCode6x6(str[6 * resultSum + i].ToString()) + new LedPanel().GetCode6x6(str1));//数据转化
 
                     string strs = sb.ToString();
 
@@ -151,13 +151,13 @@ namespace DormeRen
             while (resultSum < resultNum)
             {
                 int mosaicingNum = 8;//数据块内循环次数
-                if (resultSum == (resultNum - 1)) mosaicingNum = harfNum;
+                if (resultSum == (resultNum - 1) && harfNum != 0) mosaicingNum = Math.Min(harfNum, 8);
 
                 for (int i = 0; i < mosaicingNum; i++)
                 {
                     string str1 = "";
-                    if ((8 + i) < str.Length) str1 = str[8 + i].ToString();//如果该数据进行单枚转换 将下一字段添加到左边
-                    sb.Append(new LedPanel().GetCodeYes6x6(str[i].ToString()) + new LedPanel().GetCodeYes6x6(str1));//数据转化
+                    if ((16 * resultSum + 8 + i) < str.Length) str1 = str[16 * resultSum + 8 + i].ToString();//如果该数据进行单枚转换 将下一字段添加到左边
+                    sb.Append(new LedPanel().GetCodeYes6x6(str[16 * resultSum + i].ToString()) + new LedPanel().GetCodeYes6x6(str1));//数据转化
 
                     string strs = sb.ToString();
 
@@ -193,13 +193,13 @@ namespace DormeRen
             while (resultSum < resultNum)
             {
                 int mosaicingNum = 3;//数据块内循环次数
-                if (resultSum == (resultNum - 1)) mosaicingNum = harfNum;
+                if (resultSum == (resultNum - 1) && harfNum != 0) mosaicingNum = Math.Min(harfNum, 3);
 
                 for (int i = 0; i < mosaicingNum; i++)
                 {
                     string str1 = "";
-                    if ((8 + i) < str.Length) str1 = str[8 + i].ToString();//如果该数据进行单枚转换 将下一字段添加到左边
-                    sb.Append(new LedPanel().GetCodeYes6x6(str[i].ToString()) + new LedPanel().GetCodeYes6x6(str1));//数据转化
+                    if ((6 * resultSum + 3 + i) < str.Length) str1 = str[6 * resultSum + 3 + i].ToString();//如果该数据进行单枚转换 将下一字段添加到左边
+                    sb.Append(new LedPanel().GetCodeYes6x6(str[6 * resultSum + i].ToString()) + new LedPanel().GetCodeYes6x6(str1));//数据转化
 
                     string strs = sb.ToString();
 
@@ -235,7 +235,10 @@ namespace DormeRen
             Graphics g = Graphics.FromImage(mapinfo);//设置输出为图象
             // The text is centred in both directions inside the cell, so glyph position depends on
             // the font metrics at this size, not on a fixed baseline.
-            g.DrawString(str, new Font("华文琥珀", size), Brushes.Black, new Rectangle(0, 0, withd, height), sf);
+            Font font = new Font("华文琥珀", size);
+            g.DrawString(str, font, Brushes.Black, new Rectangle(0, 0, withd, height), sf);
+            font.Dispose();
+            sf.Dispose();
             g.Dispose();
             return mapinfo;
         }
@@ -467,12 +470,11 @@ namespace DormeRen
 
             StringBuilder result = res;
 
-            // Fixed at 96 bytes, which is one 16-character screen of 48 rows at 2 bytes each. The
-            // packing loop below uses mArray.Length * 3 rows, which matches this only when the
-            // text is 16 characters or shorter.
+            // Fixed at 96 bytes, which is one 16-character screen of 48 rows at 2 bytes each, the
+            // rows the packing loop below reads.
             fontData = new byte[16 * 6];
 
-            for (int k = 0; k < mArray.Length * 3; k++)
+            for (int k = 0; k < 16 * 3; k++)
             {
                 for (int j = 0; j < 16; j++)
                 {
@@ -669,6 +671,7 @@ namespace DormeRen
                             }
                         }
                     }
+                    mapinfo.Dispose();
                 }
             }
             else
@@ -758,6 +761,7 @@ namespace DormeRen
                             }
                         }
                     }
+                    mapinfo.Dispose();
                 }
             }
             else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using DormeRen;
 using Xunit;
 
@@ -133,6 +134,57 @@ namespace DormeRen.Tests
         {
             Assert.DoesNotContain('1', panel.GetCodeYes6x6("凅") + panel.GetCodeYes6x6("凎") + panel.GetCodeYes12x16("凅") + panel.GetCodeYes16x16("凎"));
             Assert.Equal(panel.GetCode12x16("A"), panel.GetCodeYes12x16("A"));
+        }
+    }
+
+    public class MatrixExtractTests
+    {
+        private readonly MatrixExtract extract = new MatrixExtract();
+
+        /// <summary>
+        /// Each left glyph's six rows joined to the right glyph's, pair by pair; a missing right
+        /// character is blank.
+        /// </summary>
+        private static string Pairs(string left, string right)
+        {
+            LedPanel panel = new LedPanel();
+            StringBuilder rows = new StringBuilder();
+            for (int i = 0; i < left.Length; i++)
+            {
+                string a = panel.GetCode6x6(left[i].ToString());
+                string b = panel.GetCode6x6(i < right.Length ? right[i].ToString() : "");
+                for (int j = 0; j < 6; j++)
+                {
+                    rows.Append(a.Substring(8 * j, 8) + b.Substring(8 * j, 8));
+                }
+            }
+            return rows.ToString();
+        }
+
+        [Fact]
+        public void SplitBySixteenPairsCharactersEightApartInEachBlock()
+        {
+            foreach (Func<StringBuilder, StringBuilder> split in new Func<StringBuilder, StringBuilder>[] { extract.stringpatchworkExtract, extract.stringpatchworkExtractYes })
+            {
+                Assert.Equal(Pairs("ABCDEFGH", "IJKLMNOP"), split(new StringBuilder("ABCDEFGHIJKLMNOP")).ToString());
+                Assert.Equal(Pairs("ABCDEFGH", "IJKLMNOP") + Pairs("QRSTUVWX", "YZ"), split(new StringBuilder("ABCDEFGHIJKLMNOPQRSTUVWXYZ")).ToString());
+            }
+        }
+
+        [Fact]
+        public void SplitBySixPairsCharactersThreeApartInEachBlock()
+        {
+            foreach (Func<StringBuilder, StringBuilder> split in new Func<StringBuilder, StringBuilder>[] { extract.stringpatchworkExtract1, extract.stringpatchworkExtractYes1 })
+            {
+                Assert.Equal(Pairs("ABC", "DEF"), split(new StringBuilder("ABCDEF")).ToString());
+                Assert.Equal(Pairs("ABC", "DEF") + Pairs("GHI", "JK"), split(new StringBuilder("ABCDEFGHIJK")).ToString());
+            }
+        }
+
+        [Fact]
+        public void PageNameDrawsOnlyItsFirstSixteenCharacters()
+        {
+            Assert.Equal(extract.getMatrixName("ABCDEFGHIJKLMNOP", 0), extract.getMatrixName("ABCDEFGHIJKLMNOPQR", 0));
         }
     }
 
