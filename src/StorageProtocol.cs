@@ -489,9 +489,9 @@ namespace DormeRen
                         {
                             if (!global::DormeRen.Properties.Settings.Default.Language)
                             {
-                                throw new Exception("这个页\"" + temp.SoftName + "\"给SOFT KEY定义的键\"" + model8.KeyName + "\"出错！");
+                                throw new Exception("这个页\"" + temp.SoftName + "\"给SOFT KEY定义的键\"" + model8?.KeyName + "\"出错！");
                             }
-                            throw new Exception("This page-\"" + temp.SoftName + "\"assign to SOFT KEY of\"" + model8.KeyName + "\"error!");
+                            throw new Exception("This page-\"" + temp.SoftName + "\"assign to SOFT KEY of\"" + model8?.KeyName + "\"error!");
                         }
                         #endregion
                     }
@@ -629,7 +629,8 @@ namespace DormeRen
                     //取页名前16个字符
                     if (this.part5.Count <= 0)
                     {
-                        outp = this.part4[this.part4.Count - 1];
+                        // With no key in any set, parts 3 and 4 are empty and part 2 comes last.
+                        outp = (this.part4.Count > 0) ? this.part4[this.part4.Count - 1] : this.part2[this.part2.Count - 1];
                         outp = new DataModel()
                         {
                             Address = outp.Address + outp.byData.Count,
@@ -741,8 +742,8 @@ namespace DormeRen
         private void InitialPageAdr(List<SofWaretModel> listsoft)
         {
             int num = 0;
-            // This stepping moves 152 entries per page, which matches the layout of a page holding
-            // a full 15 keys.
+            // A full page of 15 keys takes 152 entries; the last page of a set takes 2 header
+            // entries plus 10 entries per key it holds, as in InitPageAdress.
             int num4 = 0x98;
             int num5 = 0;
             int j;
@@ -753,7 +754,7 @@ namespace DormeRen
                 {
                     part2[num5].byData[0] = Convert.ToByte(this.part5[num].Address >> 8);
                     part2[num5].byData[1] = Convert.ToByte(this.part5[num].Address & 0xff);
-                    num5 += num4;
+                    num5 += (j < (temp.Page - 1)) ? num4 : ((temp.Keys.Length - j * 15) * 10) + 2;
                     num++;
                     j++;
                 }

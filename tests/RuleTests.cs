@@ -272,5 +272,23 @@ namespace DormeRen.Tests
             }
             Assert.Equal(4, bitmap);
         }
+
+        [Fact]
+        public void PageNamePointersFollowALastPageThatIsNotFull()
+        {
+            SofWaretModel short2 = new SofWaretModel { SoftName = "Short", Page = 2, Keys = new KeyModel[19] };
+            short2.Keys[16] = Key("ctrl+z", "Undo");
+            SofWaretModel pad = new SofWaretModel { SoftName = "Pad", Page = 1, Keys = new KeyModel[15] };
+            pad.Keys[0] = Key("ctrl+c", "Copy");
+            List<SofWaretModel> softs = new List<SofWaretModel> { short2, pad };
+            StorageProtocol protocol = new StorageProtocol();
+            protocol.InitialPart1(softs);
+            int first = softs.Count * 2 + 5;
+            for (int page = 0; page < 3; page++)
+            {
+                DataModel header = protocol.part2.Single(d => d.Address == Pointer(protocol.part1[first + page]));
+                Assert.Equal(protocol.part5[page].Address, Pointer(header));
+            }
+        }
     }
 }
