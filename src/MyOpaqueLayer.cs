@@ -82,6 +82,8 @@ namespace DormeRen
                 y = Size.Height;
                 e.Graphics.DrawRectangle(p, 0, 0, x, y);
                 e.Graphics.FillRectangle(b, 0, 0, x, y);                
+                p.Dispose();
+                b.Dispose();
             }
             else
             {
@@ -93,6 +95,8 @@ namespace DormeRen
                 y = Size.Height;
                 e.Graphics.DrawRectangle(p, 0, 0, x, y);
                 e.Graphics.FillRectangle(b, 0, 0, x, y);
+                p.Dispose();
+                b.Dispose();
             }
         }
 

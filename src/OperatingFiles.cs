@@ -69,9 +69,9 @@ namespace DormeRen
                         }
                         else
                         {
-                            // Fields are written unescaped here, so a comma in a shortcut or name
-                            // shifts the columns on reading.
-                            streamWriter.WriteLine(KEY.ShortCut + "," + KEY.KeyName + "," + KEY.Combin.ToString() + "," + KEY.LCD.ToString() + "," + KEY.PressMode + "," + KEY.DisplayMode + "," + KEY.LCDWay.ToString());
+                            // Text fields are escaped with StringPlace so commas survive the
+                            // comma-split in ReadText.
+                            streamWriter.WriteLine(StringPlace(KEY.ShortCut) + "," + StringPlace(KEY.KeyName) + "," + KEY.Combin.ToString() + "," + KEY.LCD.ToString() + "," + KEY.PressMode + "," + KEY.DisplayMode + "," + KEY.LCDWay.ToString());
                         }
 
                     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -116,6 +117,17 @@ namespace DormeRen.Tests
                 Assert.StartsWith(Settings.Default.Language ? "Row 2:" : "第2行：", Assert.ThrowsAny<Exception>(() => form.SaveLayout()).Message);
             }
             Assert.Equal(before, File.ReadAllBytes(KeyFile("Pad")));
+        }
+
+        [Fact]
+        public void WriteTextKeepsCommasInShortcutsAndNames()
+        {
+            KeyModel key = new KeyModel { ShortCut = "ctrl+,", KeyName = "Copy, all" };
+            OperatingFiles.WriteText(new List<SofWaretModel> { new SofWaretModel { SoftName = "Pad", Keys = new[] { key } } }, folder);
+            List<KeyModel> keys = new List<KeyModel>();
+            OperatingFiles.ReadText(KeyFile("Pad"), (list, read) => list.Add(read), keys);
+            Assert.Equal("ctrl+,", keys.Single().ShortCut);
+            Assert.Equal("Copy, all", keys[0].KeyName);
         }
 
         private string UseFlash(string path)
