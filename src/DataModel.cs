@@ -13,7 +13,7 @@ namespace DormeRen
     /// <summary>
     /// Each instance is one application's layout: a page number, a name and that page's keys.
     /// </summary>
-    public class SofWaretModel
+    public class SoftwareModel
     {
         public int Page;
         public string SoftName;

@@ -114,7 +114,7 @@ namespace DormeRen
             {
                 List<KeyModel> keys = new List<KeyModel>();
                 OperatingFiles.ReadText(Folder + @"\信息\按键信息\" + name + ".txt", new DeleMethod(AddKey), keys);
-                SofWaretModel soft = new SofWaretModel();
+                SoftwareModel soft = new SoftwareModel();
                 soft.SoftName = name;
                 SetKeys(soft, keys);
                 RDingUSB.listSoft.Add(soft);
@@ -134,7 +134,7 @@ namespace DormeRen
         /// <summary>
         /// The keys followed by empty slots up to a whole number of 15-key pages, at least one.
         /// </summary>
-        private static void SetKeys(SofWaretModel soft, List<KeyModel> keys)
+        private static void SetKeys(SoftwareModel soft, List<KeyModel> keys)
         {
             soft.Keys = new KeyModel[Math.Max(1, (keys.Count + 14) / 15) * 15];
             keys.CopyTo(soft.Keys);

@@ -39,7 +39,7 @@ namespace DormeRen
         /// 写txt
         /// </summary>
         /// <param name="txtPath">txt路径</param>
-        public static void WriteText(List<SofWaretModel> Softs,string txtPath)
+        public static void WriteText(List<SoftwareModel> Softs,string txtPath)
         {
             try
             {
@@ -48,7 +48,7 @@ namespace DormeRen
                 StreamWriter streamWriter = null;
                 FileInfo info = null;
                 string path = txtPath+"\\"+"信息\\";            
-                foreach (SofWaretModel model in Softs)
+                foreach (SoftwareModel model in Softs)
                 {
                     // Encoding.Default is the system ANSI code page, so files must be read back
                     // with the same encoding on the same locale.
@@ -164,7 +164,7 @@ namespace DormeRen
             }
             objReader.Close();
         }
-        public static void WriteText2(SofWaretModel Softs, int KeyIndex,string txtPath)
+        public static void WriteText2(SoftwareModel Softs, int KeyIndex,string txtPath)
         {
             try
             {

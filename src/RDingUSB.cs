@@ -44,7 +44,7 @@ namespace DormeRen
         /// This one static list is shared by the whole program. The 10 is only an initial capacity
         /// and does not limit how many entries it can hold.
         /// </summary>
-        public static List<SofWaretModel> listSoft = new List<SofWaretModel>(10);
+        public static List<SoftwareModel> listSoft = new List<SoftwareModel>(10);
     }
 
 }

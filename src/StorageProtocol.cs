@@ -63,7 +63,7 @@ namespace DormeRen
         /// </summary>
         /// <param name="listsoft"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void InitialPart1(List<SofWaretModel> listsoft)
+        public void InitialPart1(List<SoftwareModel> listsoft)
         {
             // The capacity is only a size hint: 2n+5 header and per-set entries plus 5n, where n
             // is the number of sets.
@@ -74,7 +74,7 @@ namespace DormeRen
             int num17;
             int num2 = 0;
             int num3 = 0;
-            SofWaretModel model = null;
+            SoftwareModel model = null;
 
             #region 初始化序1
 
@@ -86,7 +86,7 @@ namespace DormeRen
                 byData = new List<byte>(2) { 0, 0 }
             };
             item.byData[0] = 0;
-            foreach (SofWaretModel model5 in listsoft)
+            foreach (SoftwareModel model5 in listsoft)
             {
                 num2 += model5.Page;
             }
@@ -112,7 +112,7 @@ namespace DormeRen
             #region 套序
             DataModel item2;
             // One byte per set with its page count, in list order.
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 item2 = new DataModel()
                 {
@@ -143,7 +143,7 @@ namespace DormeRen
 
             // One 4-byte slot per set, at part1 indices n+5 to 2n+4. The loop below fills the
             // first two bytes with the address of the set's first page entry.
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 item = new DataModel()
                 {
@@ -232,11 +232,11 @@ namespace DormeRen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InitialPart2(List<SofWaretModel> listsoft)
+        private void InitialPart2(List<SoftwareModel> listsoft)
         {
             //计算第二序长度
             int count = 0;
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 count += temp.Page;
             }
@@ -250,7 +250,7 @@ namespace DormeRen
             this.part2 = new List<DataModel>(num4);
             KeyModel model8 = null;
             int temp2 = 0;//byte14增加的值，为跳转用
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 // Each page holds up to 15 keys. The last page of a set takes every remaining key,
                 // from num10 to Keys.Length.
@@ -500,10 +500,10 @@ namespace DormeRen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InitialPart3(List<SofWaretModel> listsoft)
+        private void InitialPart3(List<SoftwareModel> listsoft)
         {
             int count = 0;
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 count += temp.Keys.Length;
             }
@@ -513,7 +513,7 @@ namespace DormeRen
             DataModel item = null;
             DataModel model2 = null;
             DataModel model4 = null;
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 model4 = null;
                 int l1 = temp.Keys.Length;
@@ -565,10 +565,10 @@ namespace DormeRen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InitialPart4(List<SofWaretModel> listsoft)
+        private void InitialPart4(List<SoftwareModel> listsoft)
         {
             int count = 0;
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 count += temp.Keys.Length;
             }
@@ -576,7 +576,7 @@ namespace DormeRen
             DataModel item = null;
             DataModel model2 = null;
             DataModel model3 = null;
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 int l1 = temp.Keys.Length;
                 for (int i = 0; i < l1; i++)
@@ -615,14 +615,14 @@ namespace DormeRen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void InitialPart5(List<SofWaretModel> listsoft)
+        public void InitialPart5(List<SoftwareModel> listsoft)
         {
             DataModel item, model2;
             DataModel outp = null;
             // The capacity is the total page count stored in part 1's header.
             this.part5 = new List<DataModel>(part1[0].byData[1]);
             string s;
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 for (int i = 0; i < temp.Page; i++)
                 {
@@ -662,7 +662,7 @@ namespace DormeRen
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InitPageAdress(List<SofWaretModel> listsoft)
+        private void InitPageAdress(List<SoftwareModel> listsoft)
         {
             int num = 0;
             // 2n+5 is the index of the first page entry in part 1.
@@ -672,7 +672,7 @@ namespace DormeRen
             int j;
             int num7;
             int num8;
-            foreach (SofWaretModel model in listsoft)
+            foreach (SoftwareModel model in listsoft)
             {
                 j = 0;
                 while (j < model.Page)
@@ -695,14 +695,14 @@ namespace DormeRen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InitKeyAdress(List<SofWaretModel> listsoft)
+        private void InitKeyAdress(List<SoftwareModel> listsoft)
         {
             int num = 0;
             int num2 = 0;
             KeyModel model = null;
             int j;
             int num4;
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 int i = 0;
 
@@ -739,7 +739,7 @@ namespace DormeRen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InitialPageAdr(List<SofWaretModel> listsoft)
+        private void InitialPageAdr(List<SoftwareModel> listsoft)
         {
             int num = 0;
             // A full page of 15 keys takes 152 entries; the last page of a set takes 2 header
@@ -747,7 +747,7 @@ namespace DormeRen
             int num4 = 0x98;
             int num5 = 0;
             int j;
-            foreach (SofWaretModel temp in listsoft)
+            foreach (SoftwareModel temp in listsoft)
             {
                 j = 0;
                 while (j < temp.Page)

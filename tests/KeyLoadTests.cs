@@ -58,12 +58,12 @@ namespace DormeRen.Tests
             using (KeyLoad form = Open())
             {
                 Assert.Equal(new[] { "Pad", "Two" }, RDingUSB.listSoft.Select(s => s.SoftName).OrderBy(n => n));
-                SofWaretModel pad = RDingUSB.listSoft.Single(s => s.SoftName == "Pad");
+                SoftwareModel pad = RDingUSB.listSoft.Single(s => s.SoftName == "Pad");
                 Assert.Equal(15, pad.Keys.Length);
                 Assert.Equal(1, pad.Page);
                 Assert.Equal("ctrl+v", pad.Keys[1].ShortCut);
                 Assert.Null(pad.Keys[2]);
-                SofWaretModel two = RDingUSB.listSoft.Single(s => s.SoftName == "Two");
+                SoftwareModel two = RDingUSB.listSoft.Single(s => s.SoftName == "Two");
                 Assert.Equal(2, two.Page);
                 Assert.Equal(30, two.Keys.Length);
 
@@ -123,7 +123,7 @@ namespace DormeRen.Tests
         public void WriteTextKeepsCommasInShortcutsAndNames()
         {
             KeyModel key = new KeyModel { ShortCut = "ctrl+,", KeyName = "Copy, all" };
-            OperatingFiles.WriteText(new List<SofWaretModel> { new SofWaretModel { SoftName = "Pad", Keys = new[] { key } } }, folder);
+            OperatingFiles.WriteText(new List<SoftwareModel> { new SoftwareModel { SoftName = "Pad", Keys = new[] { key } } }, folder);
             List<KeyModel> keys = new List<KeyModel>();
             OperatingFiles.ReadText(KeyFile("Pad"), (list, read) => list.Add(read), keys);
             Assert.Equal("ctrl+,", keys.Single().ShortCut);

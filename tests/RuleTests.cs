@@ -208,15 +208,15 @@ namespace DormeRen.Tests
         /// Two layouts in whole pages as KeyLoad lays them out: one page with an empty slot, and
         /// two pages with a key on the second.
         /// </summary>
-        private static StorageProtocol Build(out List<SofWaretModel> softs)
+        private static StorageProtocol Build(out List<SoftwareModel> softs)
         {
-            SofWaretModel pad = new SofWaretModel { SoftName = "Pad", Page = 1, Keys = new KeyModel[15] };
+            SoftwareModel pad = new SoftwareModel { SoftName = "Pad", Page = 1, Keys = new KeyModel[15] };
             pad.Keys[0] = Key("ctrl+c", "Copy");
             pad.Keys[2] = Key("ctrl+v", "Paste");
-            SofWaretModel two = new SofWaretModel { SoftName = "Two", Page = 2, Keys = new KeyModel[30] };
+            SoftwareModel two = new SoftwareModel { SoftName = "Two", Page = 2, Keys = new KeyModel[30] };
             two.Keys[1] = Key("a", "A");
             two.Keys[16] = Key("ctrl+z", "Undo");
-            softs = new List<SofWaretModel> { pad, two };
+            softs = new List<SoftwareModel> { pad, two };
             StorageProtocol protocol = new StorageProtocol();
             protocol.InitialPart1(softs);
             return protocol;
@@ -225,7 +225,7 @@ namespace DormeRen.Tests
         [Fact]
         public void PageEntriesPointAtTheirPagesAndPageNames()
         {
-            List<SofWaretModel> softs;
+            List<SoftwareModel> softs;
             StorageProtocol protocol = Build(out softs);
             int first = softs.Count * 2 + 5;
             Assert.Equal(3, protocol.part1[0].byData[1]);
@@ -245,11 +245,11 @@ namespace DormeRen.Tests
         [Fact]
         public void KeyRecordsPointAtTheirBitmaps()
         {
-            List<SofWaretModel> softs;
+            List<SoftwareModel> softs;
             StorageProtocol protocol = Build(out softs);
             int bitmap = 0;
             int firstPage = 0;
-            foreach (SofWaretModel soft in softs)
+            foreach (SoftwareModel soft in softs)
             {
                 for (int i = 0; i < soft.Keys.Length; i++)
                 {
@@ -276,11 +276,11 @@ namespace DormeRen.Tests
         [Fact]
         public void PageNamePointersFollowALastPageThatIsNotFull()
         {
-            SofWaretModel short2 = new SofWaretModel { SoftName = "Short", Page = 2, Keys = new KeyModel[19] };
+            SoftwareModel short2 = new SoftwareModel { SoftName = "Short", Page = 2, Keys = new KeyModel[19] };
             short2.Keys[16] = Key("ctrl+z", "Undo");
-            SofWaretModel pad = new SofWaretModel { SoftName = "Pad", Page = 1, Keys = new KeyModel[15] };
+            SoftwareModel pad = new SoftwareModel { SoftName = "Pad", Page = 1, Keys = new KeyModel[15] };
             pad.Keys[0] = Key("ctrl+c", "Copy");
-            List<SofWaretModel> softs = new List<SofWaretModel> { short2, pad };
+            List<SoftwareModel> softs = new List<SoftwareModel> { short2, pad };
             StorageProtocol protocol = new StorageProtocol();
             protocol.InitialPart1(softs);
             int first = softs.Count * 2 + 5;
