@@ -1,12 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Text;
-using System.Runtime.CompilerServices;
-using System.Windows.Forms;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Text.RegularExpressions;
-using System.Data.OleDb;
 
 namespace DormeRen
 {
@@ -17,7 +12,6 @@ namespace DormeRen
         /// </summary>
         /// <param name="str">字符串</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StringBuilder setLCDStr(string str)
         {
             StringBuilder sb = new StringBuilder(str);
@@ -41,7 +35,6 @@ namespace DormeRen
         /// </summary>
         /// <param name="str">字符串</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StringBuilder stringpatchworkExtract(StringBuilder str)
         {
 
@@ -91,7 +84,6 @@ namespace DormeRen
         /// </summary>
         /// <param name="str">字符串</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StringBuilder stringpatchworkExtract1(StringBuilder str)
         {
 
@@ -136,7 +128,6 @@ namespace DormeRen
         /// </summary>
         /// <param name="str">字符串</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StringBuilder stringpatchworkExtractYes(StringBuilder str)
         {
 
@@ -178,7 +169,6 @@ namespace DormeRen
         /// </summary>
         /// <param name="str">字符串</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StringBuilder stringpatchworkExtractYes1(StringBuilder str)
         {
 
@@ -223,7 +213,6 @@ namespace DormeRen
         /// <param name="withd">宽</param>
         /// <param name="height">高</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Bitmap GetMatrixBMP(string str, int withd, int height, float size)
         {
             StringFormat sf = new StringFormat();//创建文本对齐方式   
@@ -243,7 +232,6 @@ namespace DormeRen
             return mapinfo;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int Get6X6Length16(int length)
         {
 
@@ -255,7 +243,6 @@ namespace DormeRen
             return resultNum;
 
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int Get6X6Length6(int length)
         {
 
@@ -273,7 +260,6 @@ namespace DormeRen
         /// </summary>
         /// <param name="StrFont"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] getMatrix(string StrFont, int index)
         {
             int i = 0;
@@ -433,7 +419,6 @@ namespace DormeRen
         /// </summary>
         /// <param name="StrFont"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] getMatrixName(string StrFont, int index)
         {
             int i = 0;
@@ -494,7 +479,6 @@ namespace DormeRen
             return fontData;
 
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] getYesMatrix(string StrFont, int index)
         {
             int i = 0;
@@ -630,7 +614,6 @@ namespace DormeRen
         /// </summary>
         /// <param name="StrFont">待发送数据</param>
         /// <returns>内码数据流</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] CreateMatrix(string StrFont, int with, int height, float size)
         {
             int index = 0;
@@ -730,7 +713,6 @@ namespace DormeRen
             }
             return fontData;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] CreateYesMatrix(string StrFont, int with, int height, float size)
         {
             int index = 0;

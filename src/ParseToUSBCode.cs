@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 
 namespace DormeRen
 {
 	public class ParseToUSBCode
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string ToDBC(string input)
 		{
 			// Each listed code point range is mapped onto plain characters, so later code can
@@ -53,7 +51,6 @@ namespace DormeRen
 		/// Collects modifier tokens after strs[index] into one flag byte (ctrl=1, shift=2, alt=4,
 		/// win=8) and emits the pair [flags, key code]. If nothing follows, the pair is [flags, 0].
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void forSetByt(int bys, string[] strs, int index, List<byte> byteList, ref int iindex, KeyModel key)
 		{
 			if (index + 1 < strs.Length)
@@ -117,7 +114,6 @@ namespace DormeRen
 		/// Fills key.ByteValue from key.ShortCut according to key.Combin. 1 is a shortcut, 4 is
 		/// typed text, 0 is a single key. Other Combin values leave ByteValue untouched.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetKeyByte(KeyModel key)
 		{
 			if (key.Combin == 1)
@@ -334,7 +330,6 @@ namespace DormeRen
 		/// Converts a Windows virtual-key number to a USB keyboard code. Unmapped numbers and 0
 		/// give 0.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static byte KeyConvert(byte KeyNumber)
 		{
 			byte result;
@@ -529,7 +524,6 @@ namespace DormeRen
 		/// Maps a lowercase key name or a single character to its code. The names must match the
 		/// dictionary exactly.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static byte GetUsbCode(string s, KeyModel key)
 		{
 			byte tempByte = 0;
@@ -676,7 +670,6 @@ namespace DormeRen
 		/// <summary>
 		/// Number-pad names give their codes. Unknown names and null give 0.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static byte getCodeForNumpad(string str)
 		{
 			string text = str;
@@ -793,7 +786,6 @@ namespace DormeRen
 		/// Converts one typed character to the code of the physical key. Shift is not encoded, so a
 		/// shifted symbol gets the code of its base key. Unmapped characters give 0.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static byte RetrunByte(char a)
 		{
 			byte b;

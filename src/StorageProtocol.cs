@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
-using System.Runtime.CompilerServices;
 
 namespace DormeRen
 {
@@ -22,7 +20,6 @@ namespace DormeRen
         /// <summary>
         /// 获取字母&符号长度
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int Get6X6Length(int length)
         {
             // Rounds up to whole groups of 4 and gives 2 per group. For example, length 5 gives 2
@@ -36,7 +33,6 @@ namespace DormeRen
         /// <summary>
         /// 获取字母符号长度
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int Get6X6Length16(int length)
         {
             // Rounds up to whole groups of 16 and gives 8 per group. For example, length 17 gives
@@ -47,7 +43,6 @@ namespace DormeRen
             return num3;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int Get6X6Length6(int length)
         {
             // Rounds up to whole groups of 10 and returns the group count. For example, length 11
@@ -62,7 +57,6 @@ namespace DormeRen
         /// 初始化数据序
         /// </summary>
         /// <param name="listsoft"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void InitialPart1(List<SoftwareModel> listsoft)
         {
             // The capacity is only a size hint: 2n+5 header and per-set entries plus 5n, where n
@@ -231,7 +225,6 @@ namespace DormeRen
             #endregion
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitialPart2(List<SoftwareModel> listsoft)
         {
             //计算第二序长度
@@ -499,7 +492,6 @@ namespace DormeRen
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitialPart3(List<SoftwareModel> listsoft)
         {
             int count = 0;
@@ -564,7 +556,6 @@ namespace DormeRen
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitialPart4(List<SoftwareModel> listsoft)
         {
             int count = 0;
@@ -614,7 +605,6 @@ namespace DormeRen
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void InitialPart5(List<SoftwareModel> listsoft)
         {
             DataModel item, model2;
@@ -661,7 +651,6 @@ namespace DormeRen
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitPageAdress(List<SoftwareModel> listsoft)
         {
             int num = 0;
@@ -694,7 +683,6 @@ namespace DormeRen
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitKeyAdress(List<SoftwareModel> listsoft)
         {
             int num = 0;
@@ -738,7 +726,6 @@ namespace DormeRen
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitialPageAdr(List<SoftwareModel> listsoft)
         {
             int num = 0;
