@@ -21,27 +21,27 @@ namespace DormeRen
 				{
 					// Full-width forms shift down by 65248, for example U+FF21 (65313) - 65248 =
 					// 65, which is 'A'.
-					ca[i] = (char)((int)ca[i] - 65248);
+					ca[i] = (char)(ca[i] - 65248);
 				}
-				else if ((int)ca[i] >= 9352 && (int)ca[i] < 9361)
+				else if (ca[i] >= 9352 && ca[i] < 9361)
 				{
 					// These three nine-code-point ranges map onto '1'..'9': 9352 gives 49 ('1')
 					// and 9360 gives 57 ('9').
-					ca[i] = (char)((int)(ca[i] - (char)9352) + 49);
+					ca[i] = (char)(ca[i] - 9352 + 49);
 				}
-				else if ((int)ca[i] >= 9332 && (int)ca[i] < 9341)
+				else if (ca[i] >= 9332 && ca[i] < 9341)
 				{
-					ca[i] = (char)((int)(ca[i] - (char)9332) + 49);
+					ca[i] = (char)(ca[i] - 9332 + 49);
 				}
-				else if ((int)ca[i] >= 19968 && (int)ca[i] < 21313)
+				else if (ca[i] >= 19968 && ca[i] < 21313)
 				{
 					// The offset is taken from '一', so '一' gives 49 ('1'). Later code points in
 					// this range land above '9'.
-					ca[i] = (char)((int)(ca[i] - '一') + 49);
+					ca[i] = (char)(ca[i] - '一' + 49);
 				}
-				else if ((int)ca[i] >= 9312 && (int)ca[i] < 9321)
+				else if (ca[i] >= 9312 && ca[i] < 9321)
 				{
-					ca[i] = (char)((int)(ca[i] - (char)9312) + 49);
+					ca[i] = (char)(ca[i] - 9312 + 49);
 				}
 			}
 			return new string(ca);
@@ -298,7 +298,7 @@ namespace DormeRen
 				{
 					key.ByteValue = new List<byte>(15);
 					bool hasm = false;
-					// Only the raw text is used here, not lowered, because RetrunByte gives
+					// Only the raw text is used here, not lowered, because ReturnByte gives
 					// letters of both cases the same code.
 					string tempMouse = key.ShortCut;
 					if (key.ShortCut.IndexOf("kb:") > -1)
@@ -309,7 +309,7 @@ namespace DormeRen
 					char[] tempMouse2 = tempMouse.ToCharArray();
 					foreach (char tempChar in tempMouse2)
 					{
-						key.ByteValue.Add(ParseToUSBCode.RetrunByte(tempChar));
+						key.ByteValue.Add(ParseToUSBCode.ReturnByte(tempChar));
 					}
 					if (hasm)
 					{
@@ -340,7 +340,7 @@ namespace DormeRen
 			else if (KeyNumber >= 65 && KeyNumber <= 90)
 			{
 				// 'A' (65) - 61 = 4, and 'Z' (90) gives 29.
-				result = (byte)((int)KeyNumber - 61);
+				result = (byte)(KeyNumber - 61);
 			}
 			else if (KeyNumber == 48)
 			{
@@ -349,7 +349,7 @@ namespace DormeRen
 			else if (KeyNumber >= 49 && KeyNumber <= 57)
 			{
 				// '1' (49) - 19 = 30. Key 0 (48) maps separately to 39.
-				result = (byte)((int)KeyNumber - 19);
+				result = (byte)(KeyNumber - 19);
 			}
 			else if (KeyNumber == 96)
 			{
@@ -358,7 +358,7 @@ namespace DormeRen
 			else if (KeyNumber >= 97 && KeyNumber <= 105)
 			{
 				// Number-pad keys share the main digit codes: 97 - 67 = 30, the same as '1'.
-				result = (byte)((int)KeyNumber - 67);
+				result = (byte)(KeyNumber - 67);
 			}
 			else if (KeyNumber == 110)
 			{
@@ -367,7 +367,7 @@ namespace DormeRen
 			else if (KeyNumber >= 112 && KeyNumber <= 123)
 			{
 				// F1 (112) - 54 = 58, and F12 (123) gives 69.
-				result = (byte)((int)KeyNumber - 54);
+				result = (byte)(KeyNumber - 54);
 			}
 			else if (KeyNumber == 8)
 			{
@@ -526,9 +526,7 @@ namespace DormeRen
 		/// </summary>
 		public static byte GetUsbCode(string s, KeyModel key)
 		{
-			byte tempByte = 0;
-			string text = s;
-			if (text != null)
+			if (s != null)
 			{
 				// The table is built on first use and kept in LookupTables for all later calls.
 				if (LookupTables.TokenIdsPrimary == null)
@@ -575,7 +573,7 @@ namespace DormeRen
 					LookupTables.TokenIdsPrimary = dictionary;
 				}
 				int num;
-				if (LookupTables.TokenIdsPrimary.TryGetValue(text, out num))
+				if (LookupTables.TokenIdsPrimary.TryGetValue(s, out num))
 				{
 					switch (num)
 					{
@@ -663,8 +661,7 @@ namespace DormeRen
 			}
 			// An unknown name falls back to char.Parse. Any string that is not exactly one
 			// character throws here, including null.
-			tempByte = ParseToUSBCode.RetrunByte(char.Parse(s));
-			return tempByte;
+			return ParseToUSBCode.ReturnByte(char.Parse(s));
 		}
 
 		/// <summary>
@@ -672,8 +669,7 @@ namespace DormeRen
 		/// </summary>
 		public static byte getCodeForNumpad(string str)
 		{
-			string text = str;
-			if (text != null)
+			if (str != null)
 			{
 				if (LookupTables.TokenIdsSecondary == null)
 				{
@@ -742,7 +738,7 @@ namespace DormeRen
 					};
 				}
 				int num;
-				if (LookupTables.TokenIdsSecondary.TryGetValue(text, out num))
+				if (LookupTables.TokenIdsSecondary.TryGetValue(str, out num))
 				{
 					switch (num)
 					{
@@ -786,168 +782,136 @@ namespace DormeRen
 		/// Converts one typed character to the code of the physical key. Shift is not encoded, so a
 		/// shifted symbol gets the code of its base key. Unmapped characters give 0.
 		/// </summary>
-		public static byte RetrunByte(char a)
+		public static byte ReturnByte(char a)
 		{
-			byte b;
 			if (a >= 'a' && a <= 'z')
 			{
 				// 'a' (97) - 93 = 4, the same as 'A' (65) - 61.
-				b = (byte)((int)a - 93);
-				return b;
+				return (byte)(a - 93);
 			}
 			if (a >= 'A' && a <= 'Z')
 			{
-				b = (byte)((int)a - 61);
-				return b;
+				return (byte)(a - 61);
 			}
 			if (a >= '1' && a <= '9')
 			{
-				b = (byte)((int)a - 19);
-				return b;
+				return (byte)(a - 19);
 			}
 			if (a == '0')
 			{
-				b = (byte)((int)a - 9);
-				return b;
+				return (byte)(a - 9);
 			}
 			if (a == '!' || (a >= '#' && a <= '%'))
 			{
 				// '!' (33) - 3 = 30, the same code as '1', because they share a key.
-				b = (byte)((int)a - 3);
-				return b;
+				return (byte)(a - 3);
 			}
 			if (a == '@')
 			{
 				// '@' (64) - 33 = 31, the same as '2'.
-				b = (byte)((int)a - 33);
-				return b;
+				return (byte)(a - 33);
 			}
 			if (a == '^')
 			{
-				b = (byte)((int)a - 59);
-				return b;
+				return (byte)(a - 59);
 			}
 			if (a == '&' || a == '(' || a == ')')
 			{
-				b = (byte)((int)a - 2);
-				return b;
+				return (byte)(a - 2);
 			}
 			if (a == '*')
 			{
-				b = (byte)((int)a - 5);
-				return b;
+				return (byte)(a - 5);
 			}
 			if (a == '_')
 			{
-				b = (byte)((int)a - 50);
-				return b;
+				return (byte)(a - 50);
 			}
 			if (a == '-')
 			{
-				b = (byte)a;
-				return b;
+				return (byte)a;
 			}
 			if (a == '+')
 			{
 				// '+' (43) + 3 = 46, the same as '='.
-				b = (byte)((int)a + 3);
-				return b;
+				return (byte)(a + 3);
 			}
 			if (a == '=')
 			{
-				b = (byte)((int)a - 15);
-				return b;
+				return (byte)(a - 15);
 			}
 			if (a == '{')
 			{
-				b = (byte)((int)a - 76);
-				return b;
+				return (byte)(a - 76);
 			}
 			if (a == '[')
 			{
-				b = (byte)((int)a - 44);
-				return b;
+				return (byte)(a - 44);
 			}
 			if (a == '}')
 			{
-				b = (byte)((int)a - 77);
-				return b;
+				return (byte)(a - 77);
 			}
 			if (a == ']')
 			{
-				b = (byte)((int)a - 45);
-				return b;
+				return (byte)(a - 45);
 			}
 			if (a == '|')
 			{
-				b = (byte)((int)a - 75);
-				return b;
+				return (byte)(a - 75);
 			}
 			if (a == '\\')
 			{
-				b = (byte)((int)a - 43);
-				return b;
+				return (byte)(a - 43);
 			}
 			if (a == ' ')
 			{
-				b = 44;
-				return b;
+				return 44;
 			}
 			if (a == ':')
 			{
-				b = (byte)((int)a - 7);
-				return b;
+				return (byte)(a - 7);
 			}
 			if (a == ';')
 			{
-				b = 51;
-				return b;
+				return 51;
 			}
 			if (a == '"')
 			{
 				// '"' (34) + 18 = 52, the same as '\''.
-				b = (byte)((int)a + 18);
-				return b;
+				return (byte)(a + 18);
 			}
 			if (a == '\'')
 			{
-				b = 52;
-				return b;
+				return 52;
 			}
 			if (a == '~')
 			{
-				b = (byte)((int)a - 73);
-				return b;
+				return (byte)(a - 73);
 			}
 			if (a == '<')
 			{
-				b = (byte)((int)a - 6);
-				return b;
+				return (byte)(a - 6);
 			}
 			if (a == ',')
 			{
-				b = 54;
-				return b;
+				return 54;
 			}
 			if (a == '>' || a == '?')
 			{
-				b = (byte)((int)a - 7);
-				return b;
+				return (byte)(a - 7);
 			}
 			if (a == '.')
 			{
-				b = 55;
-				return b;
+				return 55;
 			}
 			if (a == '`')
 			{
-				b = 53;
-				return b;
+				return 53;
 			}
 			if (a == '/')
 			{
-				b = 56;
-				return b;
+				return 56;
 			}
 			return 0;
 		}
