@@ -71,7 +71,7 @@ namespace DormeRen
                     //解码每一组
                     for (int j = 0; j < 6; j++)
                     {
-                        result.Append(strs.Substring(0 + 8 * j, 8) + strs.Substring(0 + 48 + 8 * j, 8));
+                        result.Append(strs.Substring(8 * j, 8) + strs.Substring(48 + 8 * j, 8));
                     }
                     sb.Remove(0, sb.Length);
                 }
@@ -115,7 +115,7 @@ namespace DormeRen
                     //解码每一组
                     for (int j = 0; j < 6; j++)
                     {
-                        result.Append(strs.Substring(0 + 8 * j, 8) + strs.Substring(0 + 48 + 8 * j, 8));
+                        result.Append(strs.Substring(8 * j, 8) + strs.Substring(48 + 8 * j, 8));
                     }
                     sb.Remove(0, sb.Length);
                 }
@@ -156,7 +156,7 @@ namespace DormeRen
                     //解码每一组
                     for (int j = 0; j < 6; j++)
                     {
-                        result.Append(strs.Substring(0 + 8 * j, 8) + strs.Substring(0 + 48 + 8 * j, 8));
+                        result.Append(strs.Substring(8 * j, 8) + strs.Substring(48 + 8 * j, 8));
                     }
                     sb.Remove(0, sb.Length);
                 }
@@ -197,7 +197,7 @@ namespace DormeRen
                     //解码每一组
                     for (int j = 0; j < 6; j++)
                     {
-                        result.Append(strs.Substring(0 + 8 * j, 8) + strs.Substring(0 + 48 + 8 * j, 8));
+                        result.Append(strs.Substring(8 * j, 8) + strs.Substring(48 + 8 * j, 8));
                     }
                     sb.Remove(0, sb.Length);
                 }
@@ -210,22 +210,22 @@ namespace DormeRen
         /// 字符串转化为位图
         /// </summary>
         /// <param name="str">字符串</param>
-        /// <param name="withd">宽</param>
+        /// <param name="width">宽</param>
         /// <param name="height">高</param>
         /// <returns></returns>
-        public Bitmap GetMatrixBMP(string str, int withd, int height, float size)
+        public Bitmap GetMatrixBMP(string str, int width, int height, float size)
         {
             StringFormat sf = new StringFormat();//创建文本对齐方式   
             sf.Alignment = StringAlignment.Center;//水平方向对齐方式   
             sf.LineAlignment = StringAlignment.Center;//垂直方向对齐方式
             // One extra column of width is allocated beyond the drawing rectangle; callers read
-            // only columns 0 to withd - 1.
-            Bitmap mapinfo = new Bitmap(withd + 1, height);//定义位图
+            // only columns 0 to width - 1.
+            Bitmap mapinfo = new Bitmap(width + 1, height);//定义位图
             Graphics g = Graphics.FromImage(mapinfo);//设置输出为图象
             // The text is centred in both directions inside the cell, so glyph position depends on
             // the font metrics at this size, not on a fixed baseline.
             Font font = new Font("华文琥珀", size);
-            g.DrawString(str, font, Brushes.Black, new Rectangle(0, 0, withd, height), sf);
+            g.DrawString(str, font, Brushes.Black, new Rectangle(0, 0, width, height), sf);
             font.Dispose();
             sf.Dispose();
             g.Dispose();
@@ -243,11 +243,10 @@ namespace DormeRen
             return resultNum;
 
         }
-        public int Get6X6Length6(int length)
+        public int Get6X6Length10(int length)
         {
 
-            // Despite the name this counts 10-character blocks, rounding up: 23 gives 3, 20 gives
-            // 2, and 0 gives 0.
+            // Counts 10-character blocks, rounding up: 23 gives 3, 20 gives 2, and 0 gives 0.
             int num = length / 10;//单个屏幕数据块数
             int harfNum = length % 10;//零散数据长度
             int resultNum = (harfNum % 10) == 0 ? num : num + 1;//拆分合成单屏数据块数
@@ -283,7 +282,7 @@ namespace DormeRen
                     mArray.Append(' ');
                 }
 
-                StringBuilder res = new System.Text.StringBuilder(mArray.Length * 96);
+                StringBuilder res = new StringBuilder(mArray.Length * 96);
                 StringBuilder sb = new StringBuilder(96);
                 for (int k = 0; k < 8 * length; k++)
                 {
@@ -300,15 +299,13 @@ namespace DormeRen
                         // and six from the second, starting at offset 48. Each glyph row is joined
                         // to its partner to make one 16-bit row, so the lookups must return at
                         // least 96 characters together.
-                        res.Append(str.Substring(0 + 8 * i1, 8) + str.Substring(0 + 48 + 8 * i1, 8));
+                        res.Append(str.Substring(8 * i1, 8) + str.Substring(48 + 8 * i1, 8));
                     }
                     // Clears the 96 characters used for this pair so the next pair starts at
                     // offset 0. If the lookup returned more, the remainder would shift the next
                     // substrings.
                     sb.Remove(0, 96);
                 }
-
-                StringBuilder result = res;
 
                 // There are 3 rows of 16 bits per padded character, so 2 bytes per row gives
                 // Length * 6. For example, 16 characters give 8 pairs × 6 rows = 48 rows, which is
@@ -319,7 +316,7 @@ namespace DormeRen
                 {
                     for (int j = 0; j < 16; j++)
                     {
-                        if (result[16 * k + j] == '1')
+                        if (res[16 * k + j] == '1')
                         {
                             tempChar += (byte)Math.Pow(2, 7 - (j % 8));
 
@@ -339,7 +336,7 @@ namespace DormeRen
             {//6X10格式
 
                 StringBuilder mArray = new StringBuilder(StrFont);
-                int length = Get6X6Length6(mArray.Length);
+                int length = Get6X6Length10(mArray.Length);
                 // Pads with spaces to a multiple of 10 characters; each 10-character block holds 5
                 // pairs, pairing character k with the one 5 places further on.
                 for (int k = mArray.Length; k < 10 * length; k++)
@@ -347,7 +344,7 @@ namespace DormeRen
                     mArray.Append(' ');
                 }
 
-                StringBuilder res = new System.Text.StringBuilder(mArray.Length * 96);
+                StringBuilder res = new StringBuilder(mArray.Length * 96);
                 StringBuilder sb = new StringBuilder(96);
                 for (int k = 0; k < 5 * length; k++)
                 {
@@ -359,7 +356,7 @@ namespace DormeRen
 
                     for (int i1 = 0; i1 < 6; i1++)
                     {
-                        res.Append(str.Substring(0 + 8 * i1, 8) + str.Substring(0 + 48 + 8 * i1, 8));
+                        res.Append(str.Substring(8 * i1, 8) + str.Substring(48 + 8 * i1, 8));
                     }
 
                     if ((k + 1) % 5 == 0 && k > 0)
@@ -386,17 +383,16 @@ namespace DormeRen
 
                     sb.Remove(0, 96);
                 }
-                StringBuilder result = res;
 
                 fontData = new byte[mArray.Length * 2 * 8 / 2];
 
                 // Packs 32 rows per block, which is 64 bytes per block. The array holds 80 bytes
                 // per 10-character block, so the last 16 bytes of each block's share stay zero.
-                for (int k = 0; k < Get6X6Length6(mArray.Length) * 32; k++)
+                for (int k = 0; k < Get6X6Length10(mArray.Length) * 32; k++)
                 {
                     for (int j = 0; j < 16; j++)
                     {
-                        if (result[16 * k + j] == '1')
+                        if (res[16 * k + j] == '1')
                         {
                             tempChar += (byte)Math.Pow(2, 7 - (j % 8));
 
@@ -424,11 +420,6 @@ namespace DormeRen
             int i = 0;
             byte tempChar = 0;//接收赋值的字段变量
             byte[] fontData = null;//返回值
-            int index1;
-
-            index1 = index % 15 % 3;
-
-
             StringBuilder mArray = new StringBuilder(StrFont);
 
             // Fills to exactly 16 characters; only the first 16 are paired, character k with k +
@@ -438,7 +429,7 @@ namespace DormeRen
                 mArray.Append(' ');
             }
 
-            StringBuilder res = new System.Text.StringBuilder(mArray.Length * 96);
+            StringBuilder res = new StringBuilder(mArray.Length * 96);
             StringBuilder sb = new StringBuilder(96);
             for (int k = 0; k < 8; k++)
             {
@@ -448,12 +439,10 @@ namespace DormeRen
 
                 for (int i1 = 0; i1 < 6; i1++)
                 {
-                    res.Append(str.Substring(0 + 8 * i1, 8) + str.Substring(0 + 48 + 8 * i1, 8));
+                    res.Append(str.Substring(8 * i1, 8) + str.Substring(48 + 8 * i1, 8));
                 }
                 sb.Remove(0, sb.Length);
             }
-
-            StringBuilder result = res;
 
             // Fixed at 96 bytes, which is one 16-character screen of 48 rows at 2 bytes each, the
             // rows the packing loop below reads.
@@ -463,7 +452,7 @@ namespace DormeRen
             {
                 for (int j = 0; j < 16; j++)
                 {
-                    if (result[16 * k + j] == '1')
+                    if (res[16 * k + j] == '1')
                     {
                         tempChar += (byte)Math.Pow(2, 7 - (j % 8));
 
@@ -500,7 +489,7 @@ namespace DormeRen
                     mArray.Append('凅');
                 }
 
-                StringBuilder res = new System.Text.StringBuilder(mArray.Length * 96);
+                StringBuilder res = new StringBuilder(mArray.Length * 96);
                 StringBuilder sb = new StringBuilder(96);
                 for (int k = 0; k < 8 * length; k++)
                 {
@@ -510,11 +499,10 @@ namespace DormeRen
 
                     for (int i1 = 0; i1 < 6; i1++)
                     {
-                        res.Append(str.Substring(0 + 8 * i1, 8) + str.Substring(0 + 48 + 8 * i1, 8));
+                        res.Append(str.Substring(8 * i1, 8) + str.Substring(48 + 8 * i1, 8));
                     }
                     sb.Remove(0, 96);
                 }
-                StringBuilder result = res;
 
                 fontData = new byte[mArray.Length * 2 * 6 / 2];
 
@@ -522,7 +510,7 @@ namespace DormeRen
                 {
                     for (int j = 0; j < 16; j++)
                     {
-                        if (result[16 * k + j] == '1')
+                        if (res[16 * k + j] == '1')
                         {
                             tempChar += (byte)Math.Pow(2, 7 - (j % 8));
 
@@ -540,7 +528,7 @@ namespace DormeRen
             {//6X10格式
 
                 StringBuilder mArray = new StringBuilder(StrFont);
-                int length = Get6X6Length6(mArray.Length);
+                int length = Get6X6Length10(mArray.Length);
                 for (int k = mArray.Length; k < 10 * length; k++)
                 {
                     // Same padding rule as the 6X10 branch of getMatrix, but with this filler
@@ -548,7 +536,7 @@ namespace DormeRen
                     mArray.Append('凎');
                 }
 
-                StringBuilder res = new System.Text.StringBuilder(mArray.Length * 96);
+                StringBuilder res = new StringBuilder(mArray.Length * 96);
                 StringBuilder sb = new StringBuilder(96);
                 for (int k = 0; k < 5 * length; k++)
                 {
@@ -561,7 +549,7 @@ namespace DormeRen
 
                     for (int i1 = 0; i1 < 6; i1++)
                     {
-                        res.Append(str.Substring(0 + 8 * i1, 8) + str.Substring(0 + 48 + 8 * i1, 8));
+                        res.Append(str.Substring(8 * i1, 8) + str.Substring(48 + 8 * i1, 8));
                     }
 
                     if ((k + 1) % 5 == 0 && k > 0)
@@ -584,15 +572,14 @@ namespace DormeRen
                     }
                     sb.Remove(0, 96);
                 }
-                StringBuilder result = res;
 
                 fontData = new byte[mArray.Length * 2 * 8 / 2];
 
-                for (int k = 0; k < Get6X6Length6(mArray.Length) * 32; k++)
+                for (int k = 0; k < Get6X6Length10(mArray.Length) * 32; k++)
                 {
                     for (int j = 0; j < 16; j++)
                     {
-                        if (result[16 * k + j] == '1')
+                        if (res[16 * k + j] == '1')
                         {
                             tempChar += (byte)Math.Pow(2, 7 - (j % 8));
 
@@ -614,14 +601,14 @@ namespace DormeRen
         /// </summary>
         /// <param name="StrFont">待发送数据</param>
         /// <returns>内码数据流</returns>
-        public byte[] CreateMatrix(string StrFont, int with, int height, float size)
+        public byte[] CreateMatrix(string StrFont, int width, int height, float size)
         {
             int index = 0;
             byte tempChar = 0;
             // Sized for two bytes per column per character, which matches a height of 16. For
             // example, width 12 and 3 characters give 72 bytes. Bytes that no branch writes stay
             // zero, as when the width is neither 12 nor 16.
-            byte[] fontData = new byte[with * 2 * StrFont.Length];
+            byte[] fontData = new byte[width * 2 * StrFont.Length];
 
             // Only text made entirely of characters outside the 0x00-0xFF range is rendered
             // through a bitmap; any ASCII or Latin-1 character sends the whole string to the glyph
@@ -630,8 +617,8 @@ namespace DormeRen
             {
                 for (int i = 0; i < StrFont.Length; i++)
                 {
-                    Bitmap mapinfo = GetMatrixBMP(StrFont[i].ToString(), with, height, size);
-                    for (int j = 0; j < with; j++)
+                    Bitmap mapinfo = GetMatrixBMP(StrFont[i].ToString(), width, height, size);
+                    for (int j = 0; j < width; j++)
                     {
                         for (int k = 0; k < height; k++)
                         {
@@ -659,7 +646,7 @@ namespace DormeRen
             }
             else
             {
-                if (with == 12)//12 16
+                if (width == 12)//12 16
                 {
                     for (int i = 0; i < StrFont.Length; i++)
                     {
@@ -685,7 +672,7 @@ namespace DormeRen
                         }
                     }
                 }
-                else if (with == 16)//16 16
+                else if (width == 16)//16 16
                 {
                     for (int i = 0; i < StrFont.Length; i++)
                     {
@@ -713,11 +700,11 @@ namespace DormeRen
             }
             return fontData;
         }
-        public byte[] CreateYesMatrix(string StrFont, int with, int height, float size)
+        public byte[] CreateYesMatrix(string StrFont, int width, int height, float size)
         {
             int index = 0;
             byte tempChar = 0;
-            byte[] fontData = new byte[with * 2 * StrFont.Length];
+            byte[] fontData = new byte[width * 2 * StrFont.Length];
 
             // Takes the bitmap branch whenever this character appears anywhere in the text, not
             // only when every character is wide.
@@ -725,8 +712,8 @@ namespace DormeRen
             {
                 for (int i = 0; i < StrFont.Length; i++)
                 {
-                    Bitmap mapinfo = GetMatrixBMP(StrFont[i].ToString(), with, height, size);
-                    for (int j = 0; j < with; j++)
+                    Bitmap mapinfo = GetMatrixBMP(StrFont[i].ToString(), width, height, size);
+                    for (int j = 0; j < width; j++)
                     {
                         for (int k = 0; k < height; k++)
                         {
@@ -748,7 +735,7 @@ namespace DormeRen
             }
             else
             {
-                if (with == 12)//12 16
+                if (width == 12)//12 16
                 {
                     for (int i = 0; i < StrFont.Length; i++)
                     {
@@ -771,7 +758,7 @@ namespace DormeRen
                         }
                     }
                 }
-                else if (with == 16)//16 16
+                else if (width == 16)//16 16
                 {
                     for (int i = 0; i < StrFont.Length; i++)
                     {

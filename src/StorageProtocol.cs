@@ -43,7 +43,7 @@ namespace DormeRen
             return num3;
         }
 
-        public int Get6X6Length6(int length)
+        public int Get6X6Length10(int length)
         {
             // Rounds up to whole groups of 10 and returns the group count. For example, length 11
             // returns 2.
@@ -419,10 +419,10 @@ namespace DormeRen
                                 // The name bitmap length depends on LCD. LCD 1 uses 12 per
                                 // character and LCD 0 uses 16. Otherwise, a hex-only name uses 12
                                 // or 16 depending on the column, and any other name uses
-                                // 6*Get6X6Length16, or 32*Get6X6Length6 in column 1. For example,
+                                // 6*Get6X6Length16, or 32*Get6X6Length10 in column 1. For example,
                                 // a 20-character name in column 1 gives 32*2 = 64. A result over
                                 // 255 throws.
-                                item.byData[0] = Convert.ToByte((model8.LCD == 1) ? (12 * model8.KeyName.Length) : ((model8.LCD == 0) ? (model8.KeyName.Length * 0x10) : (Regex.IsMatch(model8.KeyName, @"^[0-9A-Fa-f]+$") ? ((num5 != 1) ? (12 * model8.KeyName.Length) : (0x10 * model8.KeyName.Length)) : ((num5 != 1) ? (6 * this.Get6X6Length16(model8.KeyName.Length)) : (0x20 * this.Get6X6Length6(model8.KeyName.Length))))));//键名长度
+                                item.byData[0] = Convert.ToByte((model8.LCD == 1) ? (12 * model8.KeyName.Length) : ((model8.LCD == 0) ? (model8.KeyName.Length * 0x10) : (Regex.IsMatch(model8.KeyName, @"^[0-9A-Fa-f]+$") ? ((num5 != 1) ? (12 * model8.KeyName.Length) : (0x10 * model8.KeyName.Length)) : ((num5 != 1) ? (6 * this.Get6X6Length16(model8.KeyName.Length)) : (0x20 * this.Get6X6Length10(model8.KeyName.Length))))));//键名长度
                                 this.part2.Add(item);
                                 item = new DataModel()
                                 {
@@ -431,7 +431,7 @@ namespace DormeRen
                                 };
                                 // The shortcut length follows the same rules, except that a
                                 // hex-only shortcut under the third LCD mode has length 0.
-                                item.byData[0] = Convert.ToByte((model8.LCD == 1) ? (12 * model8.ShortCut.Length) : ((model8.LCD == 0) ? (model8.ShortCut.Length * 0x10) : (Regex.IsMatch(model8.ShortCut, @"^[0-9A-Fa-f]+$") ? 0 : ((num5 != 1) ? (6 * this.Get6X6Length16(model8.ShortCut.Length)) : (0x20 * this.Get6X6Length6(model8.ShortCut.Length)))))); //键值长度
+                                item.byData[0] = Convert.ToByte((model8.LCD == 1) ? (12 * model8.ShortCut.Length) : ((model8.LCD == 0) ? (model8.ShortCut.Length * 0x10) : (Regex.IsMatch(model8.ShortCut, @"^[0-9A-Fa-f]+$") ? 0 : ((num5 != 1) ? (6 * this.Get6X6Length16(model8.ShortCut.Length)) : (0x20 * this.Get6X6Length10(model8.ShortCut.Length)))))); //键值长度
                                 this.part2.Add(item);
                                 item = new DataModel()
                                 {
