@@ -26,8 +26,7 @@ namespace DormeRen
             // groups and returns 4.
             int num = length / 4;
             int num2 = (((length % 4) == 0) ? num : (num + 1));
-            int num3 = num2 * 2;
-            return num3;
+            return num2 * 2;
         }
 
         /// <summary>
@@ -39,8 +38,7 @@ namespace DormeRen
             // 2 groups and returns 16.
             int num = length / 16;
             int num2 = (((length % 16) == 0) ? num : (num + 1));
-            int num3 = num2 * 8;
-            return num3;
+            return num2 * 8;
         }
 
         public int Get6X6Length10(int length)
@@ -48,9 +46,7 @@ namespace DormeRen
             // Rounds up to whole groups of 10 and returns the group count. For example, length 11
             // returns 2.
             int num = length / 10;
-            int num2 = ((length % 10) == 0 ? num : (num + 1));
-            int num3 = num2;
-            return num3;
+            return (length % 10) == 0 ? num : (num + 1);
         }
 
         /// <summary>
@@ -237,20 +233,20 @@ namespace DormeRen
             // 15 keys times 10 entries (2 in the pointer table and 8 in the record). The value is
             // only a capacity hint.
             int num4 = 0x98 * count; //初始化序2
-            int num5 = 0;
-            int num17;
+            int column = 0;
+            int slot;
             DataModel item = null;
             this.part2 = new List<DataModel>(num4);
             KeyModel model8 = null;
-            int temp2 = 0;//byte14增加的值，为跳转用
+            int recordSize = 0;//byte14增加的值，为跳转用
             foreach (SoftwareModel temp in listsoft)
             {
                 // Each page holds up to 15 keys. The last page of a set takes every remaining key,
-                // from num10 to Keys.Length.
+                // from firstKey to Keys.Length.
                 for (int pageIndex = 0; pageIndex < temp.Page; pageIndex++)
                 {
-                    int num10 = pageIndex * 15;
-                    int num12 = (pageIndex < (temp.Page - 1)) ? ((pageIndex + 1) * 15) : temp.Keys.Length;
+                    int firstKey = pageIndex * 15;
+                    int endKey = (pageIndex < (temp.Page - 1)) ? ((pageIndex + 1) * 15) : temp.Keys.Length;
                     #region 写页
                     // The first page entry follows the end of part 1. Every later entry follows
                     // the previous part 2 entry.
@@ -286,7 +282,7 @@ namespace DormeRen
 
                     // The pointer table comes first: one 4-byte slot for the record address and
                     // one byte for the record size, per key. All key records follow the table.
-                    for (int j = num10; j < num12; j++)
+                    for (int j = firstKey; j < endKey; j++)
                     {
                         item = new DataModel()
                         {
@@ -302,15 +298,15 @@ namespace DormeRen
                         };
                         this.part2.Add(item);
                     }
-                    for (int j = num10; j < num12; j++)
+                    for (int j = firstKey; j < endKey; j++)
                     {
                         // 13 is the byte size of a record with no key bytes (1+1+1+1+1+4+4). The
                         // key bytes are added to it below.
-                        temp2 = 13;
+                        recordSize = 13;
                         model8 = temp.Keys[j];
-                        // num5 is the key's column within a row of 3 on the page. Column 1 is
+                        // column is the key's place within a row of 3 on the page. Column 1 is
                         // rendered at a different size than columns 0 and 2.
-                        num5 = j % 15 % 3;
+                        column = j % 15 % 3;
                         #region 写键
                         try
                         {
@@ -374,13 +370,13 @@ namespace DormeRen
                                 };
                                 this.part2.Add(item);
                                 // After the 8 record entries of key k = j%15 are added, Count is
-                                // pageStart+2+2m+8(k+1), where m = num12-num10. num17 therefore
+                                // pageStart+2+2m+8(k+1), where m = endKey-firstKey. slot therefore
                                 // lands on pageStart+2+2k, the key's slot in the pointer table.
                                 // Count-8 is the first entry of this key's record.
-                                num17 = (this.part2.Count - (8 * ((j % 15) + 1))) - ((num12 - num10) * 2) + (2 * (j % 15));
-                                this.part2[num17].byData[0] = Convert.ToByte(this.part2[this.part2.Count - 8].Address >> 8);
-                                this.part2[num17].byData[1] = Convert.ToByte(this.part2[this.part2.Count - 8].Address & 0xff);
-                                this.part2[num17 + 1].byData[0] = 0;
+                                slot = (this.part2.Count - (8 * ((j % 15) + 1))) - ((endKey - firstKey) * 2) + (2 * (j % 15));
+                                this.part2[slot].byData[0] = Convert.ToByte(this.part2[this.part2.Count - 8].Address >> 8);
+                                this.part2[slot].byData[1] = Convert.ToByte(this.part2[this.part2.Count - 8].Address & 0xff);
+                                this.part2[slot + 1].byData[0] = 0;
                             }
                             else
                             {
@@ -396,7 +392,7 @@ namespace DormeRen
                                 int combinFlag = 1;//是否组合键，地址加一连体标记为2
                                 if (model8.Combin == 1)
                                 {
-                                    if (model8.ShortCut.ToLower().IndexOf(("Win").ToLower()) != -1 || model8.ShortCut.ToLower().IndexOf(("Lwim").ToLower()) != -1 || model8.ShortCut.ToLower().IndexOf(("Rwim").ToLower()) != -1)
+                                    if (model8.ShortCut.ToLower().IndexOf("win") != -1 || model8.ShortCut.ToLower().IndexOf("lwim") != -1 || model8.ShortCut.ToLower().IndexOf("rwim") != -1)
                                     {
                                         combinFlag = 2;
                                     }
@@ -422,7 +418,7 @@ namespace DormeRen
                                 // 6*Get6X6Length16, or 32*Get6X6Length10 in column 1. For example,
                                 // a 20-character name in column 1 gives 32*2 = 64. A result over
                                 // 255 throws.
-                                item.byData[0] = Convert.ToByte((model8.LCD == 1) ? (12 * model8.KeyName.Length) : ((model8.LCD == 0) ? (model8.KeyName.Length * 0x10) : (Regex.IsMatch(model8.KeyName, @"^[0-9A-Fa-f]+$") ? ((num5 != 1) ? (12 * model8.KeyName.Length) : (0x10 * model8.KeyName.Length)) : ((num5 != 1) ? (6 * this.Get6X6Length16(model8.KeyName.Length)) : (0x20 * this.Get6X6Length10(model8.KeyName.Length))))));//键名长度
+                                item.byData[0] = Convert.ToByte((model8.LCD == 1) ? (12 * model8.KeyName.Length) : ((model8.LCD == 0) ? (model8.KeyName.Length * 0x10) : (Regex.IsMatch(model8.KeyName, @"^[0-9A-Fa-f]+$") ? ((column != 1) ? (12 * model8.KeyName.Length) : (0x10 * model8.KeyName.Length)) : ((column != 1) ? (6 * this.Get6X6Length16(model8.KeyName.Length)) : (0x20 * this.Get6X6Length10(model8.KeyName.Length))))));//键名长度
                                 this.part2.Add(item);
                                 item = new DataModel()
                                 {
@@ -431,7 +427,7 @@ namespace DormeRen
                                 };
                                 // The shortcut length follows the same rules, except that a
                                 // hex-only shortcut under the third LCD mode has length 0.
-                                item.byData[0] = Convert.ToByte((model8.LCD == 1) ? (12 * model8.ShortCut.Length) : ((model8.LCD == 0) ? (model8.ShortCut.Length * 0x10) : (Regex.IsMatch(model8.ShortCut, @"^[0-9A-Fa-f]+$") ? 0 : ((num5 != 1) ? (6 * this.Get6X6Length16(model8.ShortCut.Length)) : (0x20 * this.Get6X6Length10(model8.ShortCut.Length)))))); //键值长度
+                                item.byData[0] = Convert.ToByte((model8.LCD == 1) ? (12 * model8.ShortCut.Length) : ((model8.LCD == 0) ? (model8.ShortCut.Length * 0x10) : (Regex.IsMatch(model8.ShortCut, @"^[0-9A-Fa-f]+$") ? 0 : ((column != 1) ? (6 * this.Get6X6Length16(model8.ShortCut.Length)) : (0x20 * this.Get6X6Length10(model8.ShortCut.Length)))))); //键值长度
                                 this.part2.Add(item);
                                 item = new DataModel()
                                 {
@@ -453,10 +449,10 @@ namespace DormeRen
                                     Address = this.part2[this.part2.Count - 1].Address + this.part2[this.part2.Count - 1].byData.Count,
                                     byData = new List<byte>(15)
                                 };
-                                // temp2 grows by the number of key bytes, so the size byte in the
+                                // recordSize grows by the number of key bytes, so the size byte in the
                                 // table is 13 plus ByteValue.Count.
                                 item.byData.AddRange(model8.ByteValue);
-                                temp2 += item.byData.Count;
+                                recordSize += item.byData.Count;
                                 this.part2.Add(item);
                                 #endregion
 
@@ -472,10 +468,10 @@ namespace DormeRen
                                     byData = new List<byte>(4) { 0x00, 0x00, 0x00, 0x00 }
                                 };
                                 this.part2.Add(item);
-                                num17 = (this.part2.Count - (8 * ((j % 15) + 1))) - ((num12 - num10) * 2) + (2 * (j % 15));
-                                this.part2[num17].byData[0] = Convert.ToByte(this.part2[this.part2.Count - 8].Address >> 8);
-                                this.part2[num17].byData[1] = Convert.ToByte(this.part2[this.part2.Count - 8].Address & 0xff);
-                                this.part2[num17 + 1].byData[0] = Convert.ToByte(temp2);
+                                slot = (this.part2.Count - (8 * ((j % 15) + 1))) - ((endKey - firstKey) * 2) + (2 * (j % 15));
+                                this.part2[slot].byData[0] = Convert.ToByte(this.part2[this.part2.Count - 8].Address >> 8);
+                                this.part2[slot].byData[1] = Convert.ToByte(this.part2[this.part2.Count - 8].Address & 0xff);
+                                this.part2[slot + 1].byData[0] = Convert.ToByte(recordSize);
                             }
                         }
                         catch
@@ -504,16 +500,14 @@ namespace DormeRen
             this.part3 = new List<DataModel>(count);
             DataModel item = null;
             DataModel model2 = null;
-            DataModel model4 = null;
             foreach (SoftwareModel temp in listsoft)
             {
-                model4 = null;
                 int l1 = temp.Keys.Length;
                 for (int i = 0; i < l1; i++)
                 {
                     try
                     {
-                        // This is the same column-in-row rule as num5 in InitialPart2. The bitmap
+                        // This is the same column-in-row rule as in InitialPart2. The bitmap
                         // chosen here uses the same cases as the name length byte.
                         int num6 = i % 15 % 3;
                         //键的值为空就避开
@@ -525,24 +519,21 @@ namespace DormeRen
                         {
                             // The first bitmap follows the last entry of part 2.
                             model2 = this.part2[this.part2.Count - 1];
-                            model4 = new DataModel()
+                            item = new DataModel()
                             {
                                 Address = model2.Address + model2.byData.Count,
                                 byData = new List<byte>(1640)
                             };
-                            item = model4;
                             item.byData.AddRange((temp.Keys[i].LCD == 0) ? new MatrixExtract().CreateYesMatrix(temp.Keys[i].KeyName, 0x10, 0x10, 9f) : ((temp.Keys[i].LCD == 1) ? new MatrixExtract().CreateYesMatrix(temp.Keys[i].KeyName, 12, 0x10, 9f) : (Regex.IsMatch(temp.Keys[i].KeyName, "^[0-9A-Fa-f]+$") ? ((num6 != 1) ? new MatrixExtract().CreateYesMatrix(temp.Keys[i].KeyName, 12, 0x10, 9f) : new MatrixExtract().CreateYesMatrix(temp.Keys[i].KeyName, 0x10, 0x10, 9f)) : new MatrixExtract().getYesMatrix(temp.Keys[i].KeyName, i))));
                             part3.Add(item);
                             continue;//跳到for循环自加一步
                         }
                         model2 = this.part3[this.part3.Count - 1];
-                        model4 = new DataModel()
+                        item = new DataModel()
                         {
                             Address = model2.Address + model2.byData.Count,
                             byData = new List<byte>(1640)
                         };
-                        
-                        item = model4;
                         item.byData.AddRange((temp.Keys[i].LCD == 0) ? new MatrixExtract().CreateYesMatrix(temp.Keys[i].KeyName, 0x10, 0x10, 9f) : ((temp.Keys[i].LCD == 1) ? new MatrixExtract().CreateYesMatrix(temp.Keys[i].KeyName, 12, 0x10, 9f) : (Regex.IsMatch(temp.Keys[i].KeyName, "^[0-9A-Fa-f]+$") ? ((num6 != 1) ? new MatrixExtract().CreateYesMatrix(temp.Keys[i].KeyName, 12, 0x10, 9f) : new MatrixExtract().CreateYesMatrix(temp.Keys[i].KeyName, 0x10, 0x10, 9f)) : new MatrixExtract().getYesMatrix(temp.Keys[i].KeyName, i))));
                         part3.Add(item);
                     }
@@ -565,7 +556,6 @@ namespace DormeRen
             }
             this.part4 = new List<DataModel>(count);
             DataModel item = null;
-            DataModel model2 = null;
             DataModel model3 = null;
             foreach (SoftwareModel temp in listsoft)
             {
@@ -582,23 +572,21 @@ namespace DormeRen
                     if (part4.Count <= 0)
                     {
                         model3 = this.part3[this.part3.Count - 1];
-                        model2 = new DataModel()
+                        item = new DataModel()
                         {
                             Address = model3.Address + model3.byData.Count,
                             byData = new List<byte>(1640)
                         };
-                        item = model2;
                         item.byData.AddRange((temp.Keys[i].LCD == 0) ? new MatrixExtract().CreateMatrix(temp.Keys[i].ShortCut, 0x10, 0x10, 9f) : ((temp.Keys[i].LCD == 1) ? new MatrixExtract().CreateMatrix(temp.Keys[i].ShortCut, 12, 0x10, 9f) : new MatrixExtract().getMatrix(temp.Keys[i].ShortCut, i)));
                         part4.Add(item);
                         continue;
                     }
                     model3 = this.part4[this.part4.Count - 1];
-                    model2 = new DataModel()
+                    item = new DataModel()
                     {
                         Address = model3.Address + model3.byData.Count,
                         byData = new List<byte>(1640)
                     };
-                    item = model2;
                     item.byData.AddRange((temp.Keys[i].LCD == 0) ? new MatrixExtract().CreateMatrix(temp.Keys[i].ShortCut, 0x10, 0x10, 9f) : ((temp.Keys[i].LCD == 1) ? new MatrixExtract().CreateMatrix(temp.Keys[i].ShortCut, 12, 0x10, 9f) : new MatrixExtract().getMatrix(temp.Keys[i].ShortCut, i)));
                     part4.Add(item);
                 }
@@ -621,11 +609,10 @@ namespace DormeRen
                     {
                         // With no key in any set, parts 3 and 4 are empty and part 2 comes last.
                         outp = (this.part4.Count > 0) ? this.part4[this.part4.Count - 1] : this.part2[this.part2.Count - 1];
-                        outp = new DataModel()
+                        item = new DataModel()
                         {
                             Address = outp.Address + outp.byData.Count,
                         };
-                        item = outp;
                         // Only the first 16 characters of the set name are rendered. Every page of
                         // a set gets its own entry, built from the same name and the page index.
                         s = temp.SoftName.Length < 17 ? temp.SoftName : temp.SoftName.Substring(0, 16);
@@ -636,11 +623,10 @@ namespace DormeRen
                     }
 
                     model2 = this.part5[this.part5.Count - 1];
-                    model2 = new DataModel()
+                    item = new DataModel()
                     {
                         Address = model2.Address + model2.byData.Count,
                     };
-                    item = model2;
                     s = temp.SoftName.Length < 17 ? temp.SoftName : temp.SoftName.Substring(0, 16);
                     item.byData = new List<byte>(96);
                     item.byData.AddRange(new MatrixExtract().getMatrixName(s, i));
