@@ -165,7 +165,7 @@ namespace DormeRen
                 }
                 else if (lpByte[i] == 0X33)
                 {
-                    cChar = (char)(';');
+                    cChar = ';';
                 }
                 else if (lpByte[i] == 0Xb4)
                 {
@@ -174,7 +174,7 @@ namespace DormeRen
                 }
                 else if (lpByte[i] == 0X34)
                 {
-                    cChar = (char)('\'');
+                    cChar = '\'';
                 }
                 else if (lpByte[i] == 0Xb5)
                 {
@@ -188,7 +188,7 @@ namespace DormeRen
                 }
                 else if (lpByte[i] == 0X36)
                 {
-                    cChar = (char)(',');
+                    cChar = ',';
                 }
                 else if (lpByte[i] == 0Xb7 || lpByte[i] == 0Xb8)
                 {
@@ -197,15 +197,15 @@ namespace DormeRen
                 }
                 else if (lpByte[i] == 0X37)
                 {
-                    cChar = (char)('.');
+                    cChar = '.';
                 }
                 else if (lpByte[i] == 0X38)
                 {
-                    cChar = (char)('/');
+                    cChar = '/';
                 }
                 else if (lpByte[i] == 0X35)
                 {
-                    cChar = (char)('`');
+                    cChar = '`';
                 }
                 else if (lpByte[i] == 0X00)
                 {
@@ -327,7 +327,7 @@ namespace DormeRen
                 }
                 else if (lpByte[i] == 0X33)
                 {
-                    cChar = (char)(';');
+                    cChar = ';';
                 }
                 else if (lpByte[i] == 0Xb4)
                 {
@@ -336,7 +336,7 @@ namespace DormeRen
                 }
                 else if (lpByte[i] == 0X34)
                 {
-                    cChar = (char)('\'');
+                    cChar = '\'';
                 }
                 else if (lpByte[i] == 0Xb5)
                 {
@@ -350,7 +350,7 @@ namespace DormeRen
                 }
                 else if (lpByte[i] == 0X36)
                 {
-                    cChar = (char)(',');
+                    cChar = ',';
                 }
                 else if (lpByte[i] == 0Xb7 || lpByte[i] == 0Xb8)
                 {
@@ -359,15 +359,15 @@ namespace DormeRen
                 }
                 else if (lpByte[i] == 0X37)
                 {
-                    cChar = (char)('.');
+                    cChar = '.';
                 }
                 else if (lpByte[i] == 0X38)
                 {
-                    cChar = (char)('/');
+                    cChar = '/';
                 }
                 else if (lpByte[i] == 0X35)
                 {
-                    cChar = (char)('`');
+                    cChar = '`';
                 }
                 else if (lpByte[i] == 0X00)
                 {

@@ -20,18 +20,16 @@ namespace DormeRen
                 string[] filenames = Directory.GetFiles(DirFullPath);
                 // Returns null, not an empty list, when the directory is missing, so callers must
                 // check.
-                List<string> enumer = new List<string>(6);
-                string name = null;
-                foreach (string str2 in filenames)
+                List<string> names = new List<string>(6);
+                foreach (string file in filenames)
                 {
                     // The comparison is case-sensitive, so ".INI" files are skipped.
-                    if (Path.GetExtension(str2) == ".ini")
+                    if (Path.GetExtension(file) == ".ini")
                     {
-                        name = Path.GetFileNameWithoutExtension(str2);
-                        enumer.Add(name);
+                        names.Add(Path.GetFileNameWithoutExtension(file));
                     }
                 }
-                return enumer;
+                return names;
             }
             return null;
         }
@@ -143,7 +141,7 @@ namespace DormeRen
                         // Shortcut is converted to half-width and stripped of all whitespace
                         // before the escape codes are reversed.
                         newKey.ShortCut = PlaceString(Regex.Replace(ParseToUSBCode.ToDBC(arrayItem[0]), @"\s*", ""));
-                        newKey.KeyName = PlaceString(arrayItem[1].ToString());
+                        newKey.KeyName = PlaceString(arrayItem[1]);
                         // Convert.ToByte throws for values outside 0-255 or non-numeric text; the
                         // catch below then drops the whole line.
                         newKey.Combin = Convert.ToByte(Regex.Replace(arrayItem[2], @"\s*", ""));
@@ -205,19 +203,17 @@ namespace DormeRen
         public static string StringPlace(string str)
         {
             // Example: "a,b" becomes "a@3a9b"; PlaceString turns it back.
-            string liststr = str.Replace(@",", "@3a9")
-                                    .Replace(@"@\", "@505c");
-            return liststr;
+            return str.Replace(@",", "@3a9")
+                      .Replace(@"@\", "@505c");
         }
 
         public static string PlaceString(string str)
         {
             // Also maps "@005e" to "^", which StringPlace never produces, so only files from
             // elsewhere use it.
-            string liststr = str.Replace("@3a9", @",")
-                                .Replace(@"@505c", @"@\")
-                                .Replace(@"@005e", @"^");
-            return liststr;
+            return str.Replace("@3a9", @",")
+                      .Replace(@"@505c", @"@\")
+                      .Replace(@"@005e", @"^");
         }
     }
 }
