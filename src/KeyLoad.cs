@@ -14,8 +14,7 @@ namespace DormeRen
     public class KeyLoad : Form
     {
         /// <summary>
-        /// The keypad's USB product and vendor ids. Placeholders: the first commit does not hold
-        /// the real ones.
+        /// The keypad's USB product and vendor ids. Placeholders: the real ones are not known here.
         /// </summary>
         private const int PID = 0x0001;
         private const int VID = 0x0001;
